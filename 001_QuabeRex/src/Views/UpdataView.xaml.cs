@@ -1,0 +1,77 @@
+using QuabeRex.Resource;
+using QuabeRex.Enums;
+using QuabeRex.ViewModels;
+using MiraLin;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace QuabeRex.Views
+{
+    /// <summary>
+    /// UpdataView.xaml 的交互逻辑
+    /// </summary>
+    public partial class UpdataView : Window
+    {
+        public UpdataView(DornerixScanner scanner, string deviceIP)
+        {
+            InitializeComponent();
+            this.DataContext = new UpdateViewModel(scanner, deviceIP);
+        }
+
+        private void IconButton_Click(object sender, RoutedEventArgs e)
+        {
+        }
+
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            //若不允许退出
+            if ((this.DataContext as UpdateViewModel).IsEnableUpdate)
+            {
+                // Only TCP and HttpPost prompt; any other send type closes without asking.
+                switch ((this.DataContext as UpdateViewModel).UpdateModel.SendType)
+                {
+                    case SendType.TCP:
+                        // OK during the file-info step cancels the running transfer through the
+                        // view model's token source, and Cancel keeps the window open.
+                        if ((this.DataContext as UpdateViewModel).UpdateStep == UpdateStep.SendFileInfo)
+                        {
+                            if (MessageBox.Show(StaticResource.GetAppResourceByKey("msg14"), StaticResource.GetAppResourceByKey("title_Message"), MessageBoxButton.OKCancel, MessageBoxImage.Warning) == MessageBoxResult.OK)
+                            {
+                                (this.DataContext as UpdateViewModel).cancellationTokenSource.Cancel();
+                            }
+                            else
+                            {
+                                e.Cancel = true;
+                            }
+                        }
+                        // While waiting for restart, OK closes without cancelling anything. TCP
+                        // steps other than these two close with no prompt.
+                        if ((this.DataContext as UpdateViewModel).UpdateStep == UpdateStep.WaitingRestart)
+                        {
+                            if (MessageBox.Show(StaticResource.GetAppResourceByKey("msg15"), StaticResource.GetAppResourceByKey("title_Message"), MessageBoxButton.OKCancel, MessageBoxImage.Warning) == MessageBoxResult.OK)
+                            {
+                            }
+                            else
+                            {
+                                e.Cancel = true;
+                            }
+                        }
+                        break;
+                    case SendType.HttpPost:
+                        // Over HTTP the prompt appears at every step, and OK closes without
+                        // cancelling anything.
+                        if (MessageBox.Show(StaticResource.GetAppResourceByKey("msg13"), StaticResource.GetAppResourceByKey("title_Message"), MessageBoxButton.OKCancel, MessageBoxImage.Warning) == MessageBoxResult.OK)
+                        {
+                        }
+                        else
+                        {
+                            e.Cancel = true;
+                        }
+                        break;
+                }
+
+            }
+
+        }
+    }
+}

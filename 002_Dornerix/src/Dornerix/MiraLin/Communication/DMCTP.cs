@@ -1,0 +1,3 @@
+namespace Dornerix.MiraLin.Communication
+{
+}

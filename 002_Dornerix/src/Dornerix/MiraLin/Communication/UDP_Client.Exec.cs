@@ -1,0 +1,7 @@
+namespace Dornerix.MiraLin.Communication
+{
+    partial class UDP_Client
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+using Dornerix.MiraLin.Model;
+using System.Net.Sockets;
+
+namespace Dornerix.MiraLin.Communication
+{
+    internal partial class UDP_Client
+    {
+
+    }
+}

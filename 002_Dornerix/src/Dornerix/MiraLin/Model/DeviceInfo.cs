@@ -1,0 +1,216 @@
+using Dornerix.MiraLin.Util;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace Dornerix.MiraLin.Model
+{
+    /// <summary>
+    /// The wire layout is the byte-array lengths in declared order: 12+18+60+32+32+32+32+32+6+19 =
+    /// 275 bytes.
+    /// </summary>
+    [Serializable]
+    [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Unicode)]
+    public sealed class DEVICE_INFO
+    {
+        public Byte[] DornerixName { get; set; } = new byte[12];
+       public Byte[] DeviceMac1 { get; set; } = new byte[18];      // 设备mac1
+        public Byte[] BarCodeValue { get; set; } = new byte[60];          // 内容
+        public Byte[] DeviceName { get; set; } = new byte[32];
+        public Byte[] DeviceId { get; set; } = new byte[32];          // ID
+        public Byte[] Labelcode { get; set; } = new byte[32];           // 标签列表名称
+        public Byte[] Customer { get; set; } = new byte[32];        // 自定义数据
+        public Byte[] DeviceMode { get; set; } = new byte[32];       // 设备型号
+        public Byte[] HardVersion { get; set; } = new byte[6];    // 硬件版本
+        public Byte[] SoftVersion { get; set; } = new byte[19];  // 软件版本
+        /// <summary>
+        /// 该命令接收到的IP
+        /// </summary>
+       public string Ip { get; internal set; }
+        /// <summary>
+        /// 本机网卡IP
+        /// </summary>
+        public string Loaclip { internal get; set; }
+
+        /// <summary>
+        /// 获取字节填充字节的数据量
+        /// </summary>
+        /// <param name="info"></param>
+        /// <returns></returns>
+        static int GetNameSpace(DEVICE_INFO info)
+        {
+            // GetFields returns only public fields; the byte arrays are auto-properties, so their
+            // compiler-generated fields are not counted.
+            var type2 = info.GetType();
+            var field2 = type2.GetFields();
+            int size = 0;
+            foreach (var item in field2)
+            {
+                if (item.FieldType == typeof(byte[]))
+                {
+                    object itemValue = item.GetValue(info);
+                    int spaceBytes = 0;
+                    if (itemValue != null)
+                    {
+                        byte[] TmpValue = (byte[])itemValue;
+                        spaceBytes = TmpValue.Length;
+
+                    }
+                    size += spaceBytes;
+                }
+                else if (item.FieldType == typeof(char[]))
+                {
+                    object itemValue = item.GetValue(info);
+                    int spaceBytes = 0;
+
+                    if (itemValue != null)
+                    {
+                        char[] TmpValue = (char[])itemValue;
+                        spaceBytes = TmpValue.Length;
+                       
+                    }
+
+                    size += spaceBytes;
+                }
+
+            }
+            return size;
+
+        }
+
+        /// <summary>
+        /// Meant to fill fixed-size fields from the front of data in declared order, consuming
+        /// bytes as it goes; it uses GetFields, so auto-properties are not matched.
+        /// </summary>
+        public void GetFromData(List<byte> data)
+        {
+
+            var type2 = this.GetType();
+            var field2 = type2.GetFields();
+            var max = data.Count;
+            foreach (var item in field2)
+            {
+                int num = 0;
+                int spaceValues = 0;
+
+                if (item.FieldType == typeof(string))
+                {
+                    object itemValue = item.GetValue(this);
+                    if (itemValue != null)
+                        spaceValues = ((string)itemValue).Length;
+
+                    num = Encoding.ASCII.GetBytes((string)itemValue).Length;
+                    if (num > 0)
+                    {
+                        if (max < num)
+                        {
+                            Console.WriteLine(item.Name + "对象错误取值长度:" + num.ToString() + "大于实际数组长度" + num.ToString());
+                            // Short input fills the field with only the bytes that are left, and
+                            // the loop then ends once the list is empty.
+                            num = max;
+                        }
+                        var aArray = data.GetRange(0, num).ToArray();
+                        var aEncoding = System.Text.Encoding.ASCII;
+                        item.SetValue(this, aEncoding.GetString(aArray));
+                    }
+                    else
+                    {
+                        return;
+                    }
+                }
+                else if (item.FieldType == typeof(byte[]))
+                {
+                    object itemValue = item.GetValue(this);
+
+                    if (itemValue != null)
+                        spaceValues = ((byte[])itemValue).Length;
+
+                    num = spaceValues;
+
+                    if (num > 0)
+                    {
+                        if (max < num)
+                        {
+                            Console.WriteLine(item.Name + "对象错误取值长度:" + num.ToString() + "大于实际数组长度" + num.ToString());
+                            num = max;
+                        }
+                        var aArray = data.GetRange(0, num).ToArray();
+                        item.SetValue(this, aArray);
+                    }
+                    else
+                    {
+                        return;
+                    }
+                }
+                else if (item.FieldType == typeof(char[]))
+                {
+                    object itemValue = item.GetValue(this);
+                    if (itemValue != null)
+                        spaceValues = ((char[])itemValue).Length;
+                    num = spaceValues;
+                    if (num > 0)
+                    {
+                        if (max < num)
+                        {
+                            Console.WriteLine(item.Name + "对象错误取值长度:" + num.ToString() + "大于实际数组长度" + num.ToString());
+                            num = max;
+                        }
+                        var aArray = data.GetRange(0, num).ToArray();
+                        item.SetValue(this, Encoding.BigEndianUnicode.GetChars(aArray));
+                    }
+                    else
+                    {
+                        return;
+                    }
+
+                }
+
+                else if (item.FieldType == typeof(int))
+                {
+                    object itemValue = item.GetValue(this);
+                    spaceValues = Marshal.SizeOf(itemValue);
+
+
+                    num = Marshal.SizeOf((int)itemValue);
+                    if (num > 0)
+                    {
+                        item.SetValue(this, BitConverter.ToInt32(data.ToArray(), 0));
+                    }
+                    else
+                    {
+                        return;
+                    }
+                }
+
+                else
+                {
+                    continue;
+                }
+                // The bytes just consumed are removed so the next field reads from index 0.
+                data.RemoveRange(0, num);
+                max = data.Count;
+                if (max == 0 || data.ToString().Length == 0)
+                {
+                    break;
+                }
+            }
+        }
+
+    }
+
+    /// <summary>
+    /// SEUIC设备ID号的命令包
+    /// </summary>
+    [Serializable]
+    [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Unicode)]
+    public sealed class DORNERIX_DEVICE_ID
+    {
+        [field: MarshalAs(UnmanagedType.ByValArray, SizeConst = 12)]
+        public Byte[] dornerix_name { get; set; }       // 固定字符串“DORNERIX” 
+    }
+
+
+}
