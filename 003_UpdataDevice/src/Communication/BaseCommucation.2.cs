@@ -14,7 +14,7 @@ namespace UpdataDevice.Communication
 
     public enum NetType
     {
-        WLAN = 0,
-        以太网
+        Wifi = 0,
+        NetworkCable
     }
 }

@@ -150,7 +150,7 @@ namespace UpdataDevice.Communication
                             var info = new DEVICE_INFO();
                             info.GetFromData(db.ToList());
                             var str = System.Text.Encoding.ASCII.GetString(db);
-                            var name = System.Text.Encoding.ASCII.GetString(info.deviceName).ToLower();
+                            var name = System.Text.Encoding.ASCII.GetString(info.DeviceName).ToLower();
                             // A reply whose device name is empty is dropped and does not release a
                             // waiting sender.
                             if (info != null && name.Length > 0)
@@ -213,7 +213,7 @@ namespace UpdataDevice.Communication
                             DataHelper.ByteArrayToStructure< DEVICE_INFO>(comStruct.body.ToArray(), ref a);
                             var str = System.Text.Encoding.ASCII.GetString(receiveBytes);
                             info = a as DEVICE_INFO;
-                            var name = System.Text.Encoding.ASCII.GetString(info.deviceName).ToLower();
+                            var name = System.Text.Encoding.ASCII.GetString(info.DeviceName).ToLower();
                             if (info != null && name.Length > 0)
                             {
                                 var curIp = remoteIpEndPoint.Address.ToString();

@@ -72,14 +72,14 @@ namespace UpdataDevice.UpdataGrade
             // device's confirmation.
             this.comm.autoResetEventAac.Reset();
 
+            // Cleared before the end frame is sent so that an error the device answers to it is
+            // kept and fails the upgrade.
+            this.comm.updateerr = 0;
+
             int inttransCode = 0;
             inttransCode = this.abstractTran(tt, 2000);
 
             bool boolauto = false;
-
-            // Cleared before the wait so that only an error reported during this wait fails the
-            // upgrade.
-            this.comm.updateerr = 0;
 
             // After the end frame is acknowledged, the device still has up to 60 s to signal
             // completion; success needs the ack, the signal and no reported error.

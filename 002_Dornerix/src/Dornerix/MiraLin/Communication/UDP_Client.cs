@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Dornerix.Common;
 using Dornerix.MiraLin.Model;
+using Dornerix.MiraLin.Util;
 using System;
 using System.Linq;
 using System.Net;
@@ -294,7 +295,7 @@ namespace Dornerix.MiraLin.Communication
                                     SingleTemplate<NLogHelper>.Instance.Info("收到SNTPXXX,从IP:" + ipaddress + "端口:" + endPoint.Port.ToString());
                                 NTP_Packet np = new NTP_Packet();
 
-                                    var nspByteArray = ConvertStructTool.StructureToByteArray(np);
+                                    var nspByteArray = DataHelper.StructureToByteArray(np);
                                 SingleTemplate<NLogHelper>.Instance.Info("返回数组长度" + nspByteArray.Length.ToString()+";"+np.txTm_s.ToString());
                                     // Replies go straight back to the requesting device, and this
                                     // endpoint stays the send target for later calls until the

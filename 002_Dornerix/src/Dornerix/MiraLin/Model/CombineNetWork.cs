@@ -3,13 +3,13 @@ namespace Dornerix.MiraLin.Model
     /// <summary>
     /// Holds an id and an array of group entries for grouped network data.
     /// </summary>
-    public class CombineNetWorkInfo
+    public partial class CombineNetWorkInfo
     {
         public int id { get; set; }
         public CombineNetWorkJason[] data { get; set; }
     }
 
-    public struct CombineNetWorkJason
+    public partial struct CombineNetWorkJason
     {
         public byte action { get; set; }
         public byte stationId { get; set; }

@@ -1,6 +1,6 @@
 namespace Dornerix.MiraLin.Model
 {
-    public partial class CombineNetWorkJason
+    public partial struct CombineNetWorkJason
     {
         /// <summary>
         /// 产线ID
@@ -43,7 +43,7 @@ namespace Dornerix.MiraLin.Model
     /// <summary>
     /// JSON reply body for BSNDLIS; data holds one entry per device assignment.
     /// </summary>
-    public class CombineNetWorkInfo
+    public partial class CombineNetWorkInfo
     { /// <summary>
       ///状态
       /// </summary>
@@ -52,10 +52,6 @@ namespace Dornerix.MiraLin.Model
         /// 信息
         /// </summary>
         public string errorMsg { get; set; }
-        /// <summary>
-        /// 信息
-        /// </summary>
-        public CombineNetWorkJason[] data { get; set; }
     }
 
 }

@@ -3,7 +3,6 @@ using System.Reflection;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
-using Dornerix.Common.Model;
 using Newtonsoft.Json;
 using System.Collections;
 using Newtonsoft.Json.Serialization;

@@ -10,30 +10,63 @@ namespace Dornerix.MiraLin.Model
 {
     /// <summary>
     /// The wire layout is the byte-array lengths in declared order: 12+18+60+32+32+32+32+32+6+19 =
-    /// 275 bytes.
+    /// 275 bytes, followed by SeriesNo[32], SystemVersion[19], ImageWidth[6] and ImageHeight[6]
+    /// (ASCII digits), 338 bytes in all.
     /// </summary>
     [Serializable]
     [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Unicode)]
     public sealed class DEVICE_INFO
     {
-        public Byte[] DornerixName { get; set; } = new byte[12];
-       public Byte[] DeviceMac1 { get; set; } = new byte[18];      // 设备mac1
-        public Byte[] BarCodeValue { get; set; } = new byte[60];          // 内容
-        public Byte[] DeviceName { get; set; } = new byte[32];
-        public Byte[] DeviceId { get; set; } = new byte[32];          // ID
-        public Byte[] Labelcode { get; set; } = new byte[32];           // 标签列表名称
-        public Byte[] Customer { get; set; } = new byte[32];        // 自定义数据
-        public Byte[] DeviceMode { get; set; } = new byte[32];       // 设备型号
-        public Byte[] HardVersion { get; set; } = new byte[6];    // 硬件版本
-        public Byte[] SoftVersion { get; set; } = new byte[19];  // 软件版本
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 12)]
+        public Byte[] DornerixName = new byte[12];
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 18)]
+        public Byte[] DeviceMac1 = new byte[18];      // 设备mac1
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 60)]
+        public Byte[] BarCodeValue = new byte[60];          // 内容
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+        public Byte[] DeviceName = new byte[32];
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+        public Byte[] DeviceId = new byte[32];          // ID
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+        public Byte[] Labelcode = new byte[32];           // 标签列表名称
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+        public Byte[] Customer = new byte[32];        // 自定义数据
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+        public Byte[] DeviceMode = new byte[32];       // 设备型号
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 6)]
+        public Byte[] HardVersion = new byte[6];    // 硬件版本
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 19)]
+        public Byte[] SoftVersion = new byte[19];  // 软件版本
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+        public Byte[] SeriesNo = new byte[32];  // 序列号
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 19)]
+        public Byte[] SystemVersion = new byte[19];  // 系统版本
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 6)]
+        public Byte[] ImageWidth = new byte[6];  // 图像宽
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 6)]
+        public Byte[] ImageHeight = new byte[6];  // 图像高
         /// <summary>
         /// 该命令接收到的IP
         /// </summary>
-       public string Ip { get; internal set; }
+       public string Ip { get; set; }
         /// <summary>
         /// 本机网卡IP
         /// </summary>
-        public string Loaclip { internal get; set; }
+        public string Loaclip { get; set; }
+
+        /// <summary>
+        /// 复制一份（字节数组各自独立）
+        /// </summary>
+        public DEVICE_INFO Copy()
+        {
+            DEVICE_INFO copy = (DEVICE_INFO)MemberwiseClone();
+            foreach (var item in GetType().GetFields())
+            {
+                if (item.GetValue(this) is byte[] bytes)
+                    item.SetValue(copy, bytes.Clone());
+            }
+            return copy;
+        }
 
         /// <summary>
         /// 获取字节填充字节的数据量
@@ -42,8 +75,6 @@ namespace Dornerix.MiraLin.Model
         /// <returns></returns>
         static int GetNameSpace(DEVICE_INFO info)
         {
-            // GetFields returns only public fields; the byte arrays are auto-properties, so their
-            // compiler-generated fields are not counted.
             var type2 = info.GetType();
             var field2 = type2.GetFields();
             int size = 0;
@@ -82,8 +113,8 @@ namespace Dornerix.MiraLin.Model
         }
 
         /// <summary>
-        /// Meant to fill fixed-size fields from the front of data in declared order, consuming
-        /// bytes as it goes; it uses GetFields, so auto-properties are not matched.
+        /// Fills the fixed-size fields from the front of data in declared order, consuming bytes
+        /// as it goes.
         /// </summary>
         public void GetFromData(List<byte> data)
         {

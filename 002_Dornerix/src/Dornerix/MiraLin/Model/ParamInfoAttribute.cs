@@ -18,12 +18,12 @@ namespace Dornerix.MiraLin.Model
         public int ValueLength = 5;
         public int CommandLength = 3;
         public string Description = "解码超时时间ms";
-        public ParamInfoAttribute(string minValue, string maxValue, string defaultValue, string description)
+        public ParamInfoAttribute(string minV = null, string maxV = null, string defaultV = null, string desc = null)
         {
-            this.MinValue = minValue;
-            this.MaxValue = maxValue;
-            this.DefaultValue = defaultValue;
-            this.Description = description;
+            this.MinValue = minV ?? MinValue;
+            this.MaxValue = maxV ?? MaxValue;
+            this.DefaultValue = defaultV ?? DefaultValue;
+            this.Description = desc ?? Description;
         }
 
         /// <summary>

@@ -210,5 +210,25 @@ namespace Dornerix.MiraLin.Util
 
             return arr;
         }
+
+        /// <summary>
+        /// 字节数组按结构体布局读出；数据不足结构体长度时其余字节为0
+        /// </summary>
+        public static void ByteArrayToStructure<T>(byte[] bytes, ref object obj)
+        {
+            int len = Marshal.SizeOf(typeof(T));
+            IntPtr ptr = Marshal.AllocHGlobal(len);
+            try
+            {
+                byte[] buffer = new byte[len];
+                Array.Copy(bytes, buffer, Math.Min(len, bytes.Length));
+                Marshal.Copy(buffer, 0, ptr, len);
+                obj = Marshal.PtrToStructure(ptr, typeof(T));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(ptr);
+            }
+        }
     }
 }

@@ -1,7 +1,7 @@
 using System;
-using UpdataDevice.Util;
+using Dornerix.MiraLin.Util;
 
-namespace UpdataDevice.Communication
+namespace Dornerix.MiraLin.Communication
 {
     /// <summary>
     /// 响应数据包
