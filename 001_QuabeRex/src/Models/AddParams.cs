@@ -1,4 +1,4 @@
-using Microsoft.Toolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.ComponentModel;
 using Dornerix.MiraLin.Model;
 
 namespace QuabeRex.Models
@@ -57,7 +57,16 @@ namespace QuabeRex.Models
             {
                 heartString = value;
                 OnPropertyChanged("HeartString");
+                OnPropertyChanged("HeartHexString");
             }
+        }
+        /// <summary>
+        /// HeartString 的十六进制形式
+        /// </summary>
+        public string HeartHexString
+        {
+            get => HexText.ToHex(heartString);
+            set => HeartString = HexText.FromHex(value);
         }
         /// <summary>
         /// 将当前参数写入配置，设置对应的发送参数

@@ -213,7 +213,7 @@ namespace QuabeRex.Models
                     break;
                 // One letter refreshes both the GS1-128 and the ISBT-128 limits. ToString shows
                 // only the GS1-128 pair under "GS1-128".
-                case 'l':
+                case 'I':
                     this.CODE_RESTRICT_PARAM_RESTRICT_GS1_128_PARAM_min_len = libc.CODE_RESTRICT_PARAM_RESTRICT_GS1_128_PARAM_min_len;//    gs1（EAN128)最小长度
                     this.CODE_RESTRICT_PARAM_RESTRICT_GS1_128_PARAM_max_len = libc.CODE_RESTRICT_PARAM_RESTRICT_GS1_128_PARAM_max_len;//    gs1（EAN128）最大长度
                     this.CODE_RESTRICT_PARAM_RESTRICT_ISBT_128_PARAM_min_len = libc.CODE_RESTRICT_PARAM_RESTRICT_ISBT_128_PARAM_min_len;//    Isbt128最小长度

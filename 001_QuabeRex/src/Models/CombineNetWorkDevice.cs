@@ -58,7 +58,7 @@ namespace QuabeRex.Models
                                         string groupName = "default",
                                         byte stationID = 1, 
                                         string iPAddr = "", 
-                                        DeviceType deviceType = DeviceType.UNKNOWN_DEVICE, 
+                                        DeviceType deviceType = DeviceType.Unknow, 
                                         byte readNum = 1,
                                         byte addGroupName = 0x00,
                                         byte addStationID = 0x00 )

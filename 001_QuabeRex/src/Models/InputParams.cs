@@ -1,4 +1,4 @@
-using Microsoft.Toolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.ComponentModel;
 using Dornerix.MiraLin.Model;
 using QuabeRex.ViewModels;
 using System;
@@ -49,15 +49,30 @@ namespace QuabeRex.Models
 
         private String trigString;
 
-        public string TrigString { get => trigString; set { trigString = value; OnPropertyChanged(nameof(TrigString)); } }
+        public string TrigString { get => trigString; set { trigString = value; OnPropertyChanged(nameof(TrigString)); OnPropertyChanged(nameof(TrigHexString)); } }
+
+        /// <summary>
+        /// TrigString 的十六进制形式
+        /// </summary>
+        public string TrigHexString { get => HexText.ToHex(trigString); set => TrigString = HexText.FromHex(value); }
 
         private String closeTrigString;
 
-        public string CloseTrigString { get => closeTrigString; set { closeTrigString = value; OnPropertyChanged(nameof(CloseTrigString)); } }
+        public string CloseTrigString { get => closeTrigString; set { closeTrigString = value; OnPropertyChanged(nameof(CloseTrigString)); OnPropertyChanged(nameof(CloseTrigHexString)); } }
+
+        /// <summary>
+        /// CloseTrigString 的十六进制形式
+        /// </summary>
+        public string CloseTrigHexString { get => HexText.ToHex(closeTrigString); set => CloseTrigString = HexText.FromHex(value); }
 
         private String decReplyString;
 
-        public string DecReplyString { get => decReplyString; set { decReplyString = value; OnPropertyChanged(nameof(DecReplyString)); } }
+        public string DecReplyString { get => decReplyString; set { decReplyString = value; OnPropertyChanged(nameof(DecReplyString)); OnPropertyChanged(nameof(DecReplyHexString)); } }
+
+        /// <summary>
+        /// DecReplyString 的十六进制形式
+        /// </summary>
+        public string DecReplyHexString { get => HexText.ToHex(decReplyString); set => DecReplyString = HexText.FromHex(value); }
 
         private byte decReplyEnable;
 

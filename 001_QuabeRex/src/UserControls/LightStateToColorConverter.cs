@@ -1,13 +1,12 @@
 using System;
 using System.Linq;
-using QuabeRex.Enums;
 using System.Windows.Data;
 using System.Windows.Media;
 
 namespace QuabeRex.UserControls
 {
     //声明一个特性标注，以“LightState”为源类型，SolidColorBrush颜色画刷为目标类型。
-    [ValueConversion(typeof(QuabeRex.Enums.LightState), typeof(SolidColorBrush))]
+    [ValueConversion(typeof(MiraLin.LightState), typeof(SolidColorBrush))]
     class LightStateToColorConverter : IValueConverter
     {
         /// <summary>
@@ -18,8 +17,8 @@ namespace QuabeRex.UserControls
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             if (value == null) return new SolidColorBrush(Colors.Transparent);
-            QuabeRex.Enums.LightState lampState = (QuabeRex.Enums.LightState)value;
-            QuabeRex.Enums.LightState showValue = (QuabeRex.Enums.LightState)parameter;
+            MiraLin.LightState lampState = (MiraLin.LightState)value;
+            MiraLin.LightState showValue = (MiraLin.LightState)parameter;
             if (parameter.ToString().Contains("Red"))
                 if ((lampState & showValue) == showValue)
                 {

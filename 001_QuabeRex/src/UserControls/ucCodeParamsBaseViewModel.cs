@@ -1,7 +1,7 @@
-using Microsoft.Toolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.ComponentModel;
 using System;
 using System.Collections.Generic;
-using Microsoft.Toolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.Input;
 using QuabeRex.Resource;
 using BarCodeType = System.Collections.Generic.KeyValuePair<byte, string>;
 using System.Windows;

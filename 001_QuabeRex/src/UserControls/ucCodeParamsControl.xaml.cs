@@ -1,6 +1,4 @@
-using QuabeRex.CoreModule;
 using QuabeRex.Models;
-using QuabeRex.Models.HandlerModels;
 using System;
 using System.Linq;
 using System.Windows;

@@ -1,11 +1,8 @@
 using QuabeRex.Helper;
-using Dornerix.Common.Messenger;
-using QuabeRex.ViewModel.UserControls;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Dornerix.MiraLin.Model;
-using QuabeRex.ModelUse;
 using System.Windows;
 using Dornerix.MiraLin;
 
@@ -19,13 +16,13 @@ namespace QuabeRex.UserControls
         public ucImageProControl(string para)
         {
             InitializeComponent();
-            this.DataContext = new ViewModel.UserControls.ucImageProViewModel(mlistView, para);
+            this.DataContext = new ucImageProViewModel(mlistView, para);
         }
 
         public ucImageProControl()
         {
             InitializeComponent();
-            this.DataContext = new ViewModel.UserControls.ucImageProViewModel();
+            this.DataContext = new ucImageProViewModel();
         }
 
         #region 

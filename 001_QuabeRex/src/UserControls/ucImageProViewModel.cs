@@ -1,5 +1,5 @@
-using Microsoft.Toolkit.Mvvm.ComponentModel;
-using Microsoft.Toolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
 using System.Windows.Controls;
 using System.Windows.Input;
 
@@ -149,11 +149,11 @@ namespace QuabeRex.UserControls
         bool isEnable5;
         bool isEnable4;
         bool isEnable6;
-        public bool IsEnable1 { get => isEnable1; set => isEnable1 = value; }
-        public bool IsEnable2 { get => isEnable2; set => isEnable2 = value; }
-        public bool IsEnable3 { get => isEnable3; set => isEnable3 = value; }
-        public bool IsEnable5 { get => isEnable5; set => isEnable5 = value; }
-        public bool IsEnable4 { get => isEnable4; set => isEnable4 = value; }
-        public bool IsEnable6 { get => isEnable6; set => isEnable6 = value; }
+        public bool IsEnable1 { get => isEnable1; set => SetProperty(ref isEnable1, value); }
+        public bool IsEnable2 { get => isEnable2; set => SetProperty(ref isEnable2, value); }
+        public bool IsEnable3 { get => isEnable3; set => SetProperty(ref isEnable3, value); }
+        public bool IsEnable5 { get => isEnable5; set => SetProperty(ref isEnable5, value); }
+        public bool IsEnable4 { get => isEnable4; set => SetProperty(ref isEnable4, value); }
+        public bool IsEnable6 { get => isEnable6; set => SetProperty(ref isEnable6, value); }
     }
 }

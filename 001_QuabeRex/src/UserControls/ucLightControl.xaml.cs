@@ -227,7 +227,7 @@ namespace QuabeRex.UserControls
             // case must set every property that another case changes.
             switch (devType)
             {
-                case DeviceType.X5mini:
+                case DeviceType.X5Mini:
 
                     // X5mini shows six circular zones. btnLeft and btnBottom get a fixed size and
                     // position but are hidden.

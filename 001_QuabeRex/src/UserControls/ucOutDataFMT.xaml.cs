@@ -1,6 +1,4 @@
 using Dornerix.MiraLin.Model;
-using QuabeRex.ModelUse;
-using QuabeRex.ViewModel.UserControls.ucOutDataFMT;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -1,15 +1,13 @@
-using Dornerix.MiraLin.Func;
 using Dornerix.MiraLin.Model;
 using QuabeRex.Models;
 using QuabeRex.Resource;
-using QuabeRex.Service;
 
 namespace QuabeRex.ViewModels
 {
     /// <summary>
     /// 组网设备列表
     /// </summary>
-    public class CombineNetWorkDevViewModel:Microsoft.Toolkit.Mvvm.ComponentModel.ObservableObject
+    public class CombineNetWorkDevViewModel:CommunityToolkit.Mvvm.ComponentModel.ObservableObject
     {
         #region 属性
         private string groupName;

@@ -1,9 +1,8 @@
-using Microsoft.Toolkit.Mvvm.ComponentModel;
-using Microsoft.Toolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
 using Dornerix.MiraLin.Model;
 using QuabeRex.Models;
 using QuabeRex.Resource;
-using QuabeRex.Service;
 using QuabeRex.Views;
 using System;
 using System.Collections.Generic;
@@ -136,7 +135,7 @@ namespace QuabeRex.ViewModels
                         }
                         // A device that is this group's master cannot become a slave while keeping
                         // the same group name.
-                        if (isSlave && CurCombineNetWork.站类别== "主站" && b1 && GroupName.Trim('\0') == CurCombineNetWork.GroupName.Trim('\0'))
+                        if (isSlave && CurCombineNetWork.StationID == 0 && b1 && GroupName.Trim('\0') == CurCombineNetWork.GroupName.Trim('\0'))
                         {
                             Message = "组网"+CurCombineNetWork.GroupName+"下不允许将主站改为从站";
                             return false;
@@ -262,7 +261,7 @@ namespace QuabeRex.ViewModels
                             Message = "Please select Operation Setting.";
                             return false;
                         }
-                        if (isSlave && CurCombineNetWork.站类别 == "主站" && b1 && GroupName.Trim('\0') == CurCombineNetWork.GroupName.Trim('\0'))
+                        if (isSlave && CurCombineNetWork.StationID == 0 && b1 && GroupName.Trim('\0') == CurCombineNetWork.GroupName.Trim('\0'))
                         {
                             Message = "Changing the master station to a slave station is not allowed under Master/Slave" + CurCombineNetWork.GroupName+".";
                             return false;
@@ -448,10 +447,62 @@ namespace QuabeRex.ViewModels
         public CombineNetWorkModel Result { get; private set; }
 
         /// <summary>
-        /// Builds Result first, then sets DialogResult. Setting DialogResult closes the window.
+        /// Sets DialogResult, which closes the window, then builds Result from the adjusted values.
         /// </summary>
         void PerformCMDConfirm()
         {
+            var bl = CurGroups.Contains(GroupName);   //当前修改组是否存在已有组
+            var master = FindMaster(GroupName);
+            var slaves = FindSlaves(GroupName);
+            var targetDev = slaves.Find(x => x.IP == CurDevice.DeviceIP);   //选中行设备  
+            var remDev = slaves.Find(x => x.StationID == StationID);        //已定义的StationID与当前输入StationID相同设备
+
+            // An existing master switching to mode 1 needs confirmation. Cancel closes the dialog
+            // with false.
+            if (isUse && isMaster && master != null && CurCombineNetWork.StationID == 0 && CurCombineNetWork.Action != CombineNetWorkMode.多站通信 && Action == 1)
+            {
+                if (MessageBox.Show(StaticResource.GetAppResourceByKey("msg7"), StaticResource.GetAppResourceByKey("title_Warning"), MessageBoxButton.OKCancel, MessageBoxImage.Warning) == MessageBoxResult.OK)
+                {
+                    ReadNum = 32;
+                    view.DialogResult = true;
+                }
+                else
+                {
+                    view.DialogResult = false;
+                }
+            }
+            //当修改主站为其他类型，需要通过提示确保该设备组网下无从站
+            else if (CurCombineNetWork.StationID == 0 && master != null  && isUse && isMaster && CurCombineNetWork.Action != CombineNetWorkMode.多摄像头 && Action == 2)
+            {
+                if (MessageBox.Show(StaticResource.GetAppResourceByKey("msg7"), StaticResource.GetAppResourceByKey("title_Warning"), MessageBoxButton.OKCancel, MessageBoxImage.Warning) == MessageBoxResult.OK)
+                {
+                    view.DialogResult = true;
+                }
+                else
+                {
+                    view.DialogResult = false;
+                }
+            }
+
+            else if (this.isUse && this.isMaster && this.Action==1)
+            {
+                ReadNum = 32;
+                view.DialogResult = true;
+            }
+            else if (this.isUse && this.isSlave && master != null && CurCombineNetWork.StationID != 0)
+            {
+                // A slave takes the mode of its group's master.
+                this.Action = (byte)master.CombMode;
+                view.DialogResult = true;
+            }
+            else if (this.isUse && this.isSlave && master != null && CurCombineNetWork.StationID == 0)
+            {
+                this.Action = (byte)master.CombMode;
+                view.DialogResult = true;
+            }
+            else
+              view.DialogResult = true;
+
             Result = new CombineNetWorkModel();
             if (!isUse){
                 // When disabled, only Action is set; group name, station ID and read count keep
@@ -479,60 +530,6 @@ namespace QuabeRex.ViewModels
                     this.Result.ReadNum = 0;
                 }
             }
-
-
-
-            var bl = CurGroups.Contains(GroupName);   //当前修改组是否存在已有组
-            var master = FindMaster(GroupName);
-            var slaves = FindSlaves(GroupName);
-            var targetDev = slaves.Find(x => x.IP == CurDevice.DeviceIP);   //选中行设备  
-            var remDev = slaves.Find(x => x.StationID == StationID);        //已定义的StationID与当前输入StationID相同设备
-
-            // An existing master switching to mode 1 needs confirmation. Cancel closes the dialog
-            // with false.
-            if (isUse && isMaster && master != null && CurCombineNetWork.站类别 == "主站" && CurCombineNetWork.Action != CombineNetWorkMode.多站通信 && Action == 1)
-            {
-                if (MessageBox.Show(StaticResource.GetAppResourceByKey("msg7"), StaticResource.GetAppResourceByKey("title_Warning"), MessageBoxButton.OKCancel, MessageBoxImage.Warning) == MessageBoxResult.OK)
-                {
-                    ReadNum = 32;
-                    view.DialogResult = true;
-                }
-                else
-                {
-                    view.DialogResult = false;
-                }
-            }
-            //当修改主站为其他类型，需要通过提示确保该设备组网下无从站
-            else if (CurCombineNetWork.站类别 == "主站" && master != null  && isUse && isMaster && CurCombineNetWork.Action != CombineNetWorkMode.多摄像头 && Action == 2)
-            {
-                if (MessageBox.Show(StaticResource.GetAppResourceByKey("msg7"), StaticResource.GetAppResourceByKey("title_Warning"), MessageBoxButton.OKCancel, MessageBoxImage.Warning) == MessageBoxResult.OK)
-                {
-                    view.DialogResult = true;
-                }
-                else
-                {
-                    view.DialogResult = false;
-                }
-            }
-
-            else if (this.isUse && this.isMaster && this.Action==1)
-            {
-                ReadNum = 32;
-                view.DialogResult = true;
-            }
-            else if (this.isUse && this.isSlave && master != null && CurCombineNetWork.站类别 != "主站")
-            {
-                // A slave takes the mode of its group's master.
-                this.Action = (byte)master.CombMode;
-                view.DialogResult = true;
-            }
-            else if (this.isUse && this.isSlave && master != null && CurCombineNetWork.站类别 == "主站")
-            {
-                this.Action = (byte)master.CombMode;
-                view.DialogResult = true;
-            }
-            else
-              view.DialogResult = true;
         }
 
         /// <summary>

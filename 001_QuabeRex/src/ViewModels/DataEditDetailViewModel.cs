@@ -8,8 +8,8 @@ using System.Linq;
 using System.Windows.Input;
 using QuabeRex.Views;
 using System.Windows;
-using Microsoft.Toolkit.Mvvm.Input;
-using Microsoft.Toolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.ComponentModel;
 using System.Windows.Controls;
 
 namespace QuabeRex.ViewModels
@@ -223,6 +223,7 @@ namespace QuabeRex.ViewModels
             DataEditDetails.Add(dataEditDetail);
         }
 
+        private RelayCommand<DataEditDetail> cMDModify;
         public RelayCommand<DataEditDetail> CMDModify
         {
             get

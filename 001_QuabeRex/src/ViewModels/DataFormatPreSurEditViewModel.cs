@@ -1,8 +1,8 @@
 using QuabeRex.Models;
 using QuabeRex.Views;
 using System.Windows;
-using Microsoft.Toolkit.Mvvm.Input;
-using Microsoft.Toolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.ComponentModel;
 
 namespace QuabeRex.ViewModels
 {

@@ -7,9 +7,8 @@ using System.Linq;
 using System.Windows.Input;
 using QuabeRex.Views;
 using System.Windows;
-using Microsoft.Toolkit.Mvvm.Input;
-using Microsoft.Toolkit.Mvvm.ComponentModel;
-using Microsoft.Xaml.Behaviors.Core;
+using CommunityToolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.ComponentModel;
 using System.Collections.ObjectModel;
 
 namespace QuabeRex.ViewModels

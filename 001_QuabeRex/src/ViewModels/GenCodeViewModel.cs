@@ -8,7 +8,7 @@ using System.Drawing;
 
 namespace QuabeRex.ViewModels
 {
-    class GenCodeViewModel : Microsoft.Toolkit.Mvvm.ComponentModel.ObservableObject
+    class GenCodeViewModel : CommunityToolkit.Mvvm.ComponentModel.ObservableObject
     {
         private ImageSource image;
 
@@ -47,7 +47,7 @@ namespace QuabeRex.ViewModels
         private ImageSource createQRCode(string content, int width, int height)
         {
             ZXing.Common.EncodingOptions options = null;
-            ZXing.BarcodeWriter writer = null;
+            ZXing.BarcodeWriterPixelData writer = null;
             // Margin 0 leaves no quiet zone around the code; DisableECI keeps an ECI header out of
             // the symbol.
             options = new ZXing.QrCode.QrCodeEncodingOptions
@@ -58,10 +58,15 @@ namespace QuabeRex.ViewModels
                 Height = height,
                 Margin = 0
             };
-            writer = new ZXing.BarcodeWriter();
+            writer = new ZXing.BarcodeWriterPixelData();
             writer.Format = ZXing.BarcodeFormat.QR_CODE;
             writer.Options = options;
-            Bitmap map = writer.Write(content);
+            ZXing.Rendering.PixelData pixels = writer.Write(content);
+            // The writer gives 32-bit BGRA rows without padding, the layout of Format32bppArgb.
+            Bitmap map = new Bitmap(pixels.Width, pixels.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            System.Drawing.Imaging.BitmapData bits = map.LockBits(new Rectangle(0, 0, pixels.Width, pixels.Height), System.Drawing.Imaging.ImageLockMode.WriteOnly, map.PixelFormat);
+            Marshal.Copy(pixels.Pixels, 0, bits.Scan0, pixels.Pixels.Length);
+            map.UnlockBits(bits);
             IntPtr intPtr = map.GetHbitmap();
             BitmapSource source = Imaging.CreateBitmapSourceFromHBitmap(intPtr, IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
             // GetHbitmap makes a separate GDI bitmap that the BitmapSource copies from, so it must
@@ -75,8 +80,17 @@ namespace QuabeRex.ViewModels
 
         public static string readQRCode(Bitmap bmp)
         {
-            ZXing.BarcodeReader reader = new ZXing.BarcodeReader();
-            ZXing.Result result = reader.Decode(bmp);
+            ZXing.BarcodeReaderGeneric reader = new ZXing.BarcodeReaderGeneric();
+            // The picture's pixels as 32-bit BGRA rows, 4 bytes per pixel.
+            byte[] pixels = new byte[bmp.Width * bmp.Height * 4];
+            using (Bitmap argb = bmp.Clone(new Rectangle(0, 0, bmp.Width, bmp.Height), System.Drawing.Imaging.PixelFormat.Format32bppArgb))
+            {
+                System.Drawing.Imaging.BitmapData bits = argb.LockBits(new Rectangle(0, 0, argb.Width, argb.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, argb.PixelFormat);
+                for (int y = 0; y < argb.Height; y++)
+                    Marshal.Copy(bits.Scan0 + y * bits.Stride, pixels, y * argb.Width * 4, argb.Width * 4);
+                argb.UnlockBits(bits);
+            }
+            ZXing.Result result = reader.Decode(new ZXing.RGBLuminanceSource(pixels, bmp.Width, bmp.Height, ZXing.RGBLuminanceSource.BitmapFormat.BGRA32));
             // Null when no QR code is found in the picture.
             return result?.Text;
         }

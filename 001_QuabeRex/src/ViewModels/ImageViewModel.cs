@@ -1,8 +1,6 @@
-using HalconDotNet;
-using Microsoft.Toolkit.Mvvm.ComponentModel;
-using Microsoft.Toolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
 using Dornerix.Common;
-using QuabeRex.Helper;
 using QuabeRex.Models;
 using QuabeRex.Resource;
 using QuabeRex.Views;

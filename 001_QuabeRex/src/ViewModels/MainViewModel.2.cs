@@ -1,5 +1,5 @@
-using Microsoft.Toolkit.Mvvm.ComponentModel;
-using Microsoft.Toolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
 using Dornerix.Common;
 using Dornerix.MiraLin.Model;
 using QuabeRex.Helper;
@@ -204,7 +204,7 @@ namespace QuabeRex.ViewModels
                 MaxGain = 220;
                 view.groupX4Usb.Visibility = Visibility.Visible;
             }
-            else if (CurrentItem.Type == DeviceType.X5_Mini)
+            else if (CurrentItem.Type == DeviceType.X5Mini)
             {
                 // X5_Mini sets no MaxFocal, so it keeps the focal limit of whichever device was
                 // selected before. Types not named here keep all three limits and the USB group's
@@ -224,7 +224,7 @@ namespace QuabeRex.ViewModels
 
                 VisibilityX5Mini = Visibility.Collapsed;
             }
-            else if (CurrentItem.Type == DeviceType.X5_Mini)
+            else if (CurrentItem.Type == DeviceType.X5Mini)
             {
                 MaxExpo = 3000;
                 AutoFocusEnable = false;
@@ -373,10 +373,11 @@ namespace QuabeRex.ViewModels
         {
             // CanPerformCMDAddDevice guarantees that obj is a MainViewModel here. The dialog is
             // modal, so the main window is blocked until it closes.
-            AddDeviceWindow win = new AddDeviceWindow((obj as MainViewModel).SelectCommunicationInterface);
+            // The dialog adds the device it finds to devs; the new ones are then attached to the tree.
+            var devs = new System.Collections.ObjectModel.ObservableCollection<DeviceInfoModel>(DevicesList);
+            AddIPWindow win = new AddIPWindow(devs);
             win.Owner = view;
-            (win.DataContext as AddDeviceViewModel).CBAddDecie += AddDevicesManual;
-            win.ShowDialog();
+            if (win.ShowDialog() == true) AddDevicesManual(devs.Except(DevicesList).ToList());
         }
 
         bool CanPerformCMDAddDevice(object obj)
@@ -564,7 +565,7 @@ namespace QuabeRex.ViewModels
                        continue;
                     // A group member counts as online only if its IP appears in the list refreshed
                     // by UpdataOnlineState above.
-                    OnlineStatus onlineStatus = DornerixScanner.OnLineDevIPs.Contains(item.ipAddr) ? OnlineStatus.Online : OnlineStatus.Offline;
+                    OnlineStatus onlineStatus = DornerixScanner.OnLineDevIPs.Contains(item.ipAddr) ? OnlineStatus.在线 : OnlineStatus.离线;
                     CombineNetWorkMode combMode = (CombineNetWorkMode)item.action;
                     // Station ID 0 maps to station type 0, and any other ID maps to 1. For
                     // example, station ID 3 gives type 1.

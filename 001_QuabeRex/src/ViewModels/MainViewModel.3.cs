@@ -8,13 +8,13 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using Microsoft.Toolkit.Mvvm.ComponentModel;
-using Microsoft.Toolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
 
 using Dornerix.Common;
 using Dornerix.MiraLin.Model;
 
-using QuabeRex.Enums;
+using MiraLin;
 using QuabeRex.Helper;
 using QuabeRex.Models;
 using QuabeRex.Resource;

@@ -11,21 +11,15 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Interop;
 using System.Windows.Input;
-using LiveCharts;
-using LiveCharts.Definitions.Series;
-using Microsoft.Toolkit.Mvvm.ComponentModel;
-using Microsoft.Toolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Dornerix.Common;
-using Dornerix.MiraLin.DeviceDetection;
-using Dornerix.MiraLin.Model.Enum;
-using QuabeRex.Annotations;
 using QuabeRex.Models;
 using QuabeRex.Resource;
 using QuabeRex.UserControls;
 using QuabeRex.Views;
-using UpdataDevice;
 
 namespace QuabeRex.ViewModels
 {
@@ -270,9 +264,8 @@ namespace QuabeRex.ViewModels
         }
         private void PerformCMDTimeTest(Button b)
         {
-            // Any result that is not above zero counts as started. The rate test instead requires
-            // exactly 0.
-            if (!(scanner.StratTestS() > 0))
+            // Only a return of 0 starts the test, as for the rate test.
+            if (scanner.StratTestS() == 0)
             {
                 b.SetValue(ButtonBase.CommandProperty, CMDStopTest);
                 b.SetResourceReference(ContentControl.ContentProperty, "btnStopContent");
@@ -315,9 +308,8 @@ namespace QuabeRex.ViewModels
         }
         private void PerformCMDStopTest(Button b)
         {
-            // The button is switched back only when StopTest returns a value that is not above
-            // zero.
-            if (!(scanner.StopTest() > 0))
+            // The button is switched back only when StopTest returns 0.
+            if (scanner.StopTest() == 0)
             {
                 // The Tag must be non-null and contain "rate" or "time". Otherwise the button
                 // keeps the stop command even after the test stops.

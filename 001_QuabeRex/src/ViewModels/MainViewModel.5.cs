@@ -1,29 +1,13 @@
-using HalconDotNet;
-using Microsoft.Toolkit.Mvvm.ComponentModel;
-using Microsoft.Toolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using Dornerix.Common;
 using Dornerix.MiraLin.Model;
-using QuabeRex.Enum;
 using QuabeRex.Helper;
 using QuabeRex.Models;
-using QuabeRex.Pagers;
-using QuabeRex.Properties;
 using QuabeRex.Resource;
-using QuabeRex.UserControls.AutoAdaptParamsViewModel;
-using QuabeRex.UserControls.DecodeParamsViewModel;
-using QuabeRex.UserControls.FTPParamsViewModel;
-using QuabeRex.UserControls.GeneralControlParamsViewModel;
-using QuabeRex.UserControls.ImageParamsViewModel;
-using QuabeRex.UserControls.ImageTranParamsViewModel;
-using QuabeRex.UserControls.InputParamsViewModel;
 using QuabeRex.UserControls.LoadingWindow;
-using QuabeRex.UserControls.MatchParamsViewModel;
-using QuabeRex.UserControls.OutputParamsViewModel;
-using QuabeRex.UserControls.PLCParamsViewModel;
-using QuabeRex.UserControls.ScriptParamsViewModel;
-using QuabeRex.ViewModels.OSDParamsViewModel;
 using QuabeRex.Views;
 using System;
 using System.Collections.Generic;
@@ -37,7 +21,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using ZXing.Aztec.Internal;
 
 namespace QuabeRex.ViewModels
 {
@@ -359,7 +342,7 @@ namespace QuabeRex.ViewModels
                 // slots.
                 if (item.action == 0 && item.stationId == 0 && item.deviceType == 0) continue;
                 // Online means the address was reported by UpdataOnlineState above.
-                OnlineStatus onlineStatus = MiraLin.DornerixScanner.OnLineDevIPs.Contains(item.ipAddr) ? OnlineStatus.Online : OnlineStatus.Offline;
+                OnlineStatus onlineStatus = MiraLin.DornerixScanner.OnLineDevIPs.Contains(item.ipAddr) ? OnlineStatus.在线 : OnlineStatus.离线;
                 CombineNetWorkMode combMode = (CombineNetWorkMode)item.action;
                 // Station 0 maps to the first station type; any other ID maps to type 1.
                 CombineNetStationType sttype = (CombineNetStationType)(item.stationId == 0 ? 0 : 1);
@@ -716,8 +699,8 @@ namespace QuabeRex.ViewModels
             this.ScriptParamsViewModel.GetParams(ref newDeviceConfig);
             FTPParams.GetParams(ref newDeviceConfig);
             AddParams.GetParams(ref newDeviceConfig);
-            // TOF trigger settings are collected only for T2000 devices.
-            if (currentItem.Type == DeviceType.T2000)
+            // TOF trigger settings are collected only for T_MicroStar devices, the type SetUIConfig fills them for.
+            if (currentItem.Type == DeviceType.T_MicroStar)
             {
                 TOFTrigerParams.GetParams(ref newDeviceConfig);
             }

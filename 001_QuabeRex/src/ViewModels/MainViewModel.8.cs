@@ -3,7 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls.Primitives;
-using Microsoft.Toolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.ComponentModel;
 using QuabeRex.Models;
 using QuabeRex.Resource;
 using MiraLin;
@@ -437,7 +437,7 @@ namespace QuabeRex.ViewModels
                     continue;
                 }
                 // A device counts as online only if its IP is in OnLineDevIPs.
-                onlineStatus = DornerixScanner.OnLineDevIPs.Contains(item.ipAddr) ? Dornerix.MiraLin.Model.OnlineStatus.Online : Dornerix.MiraLin.Model.OnlineStatus.Offline;
+                onlineStatus = DornerixScanner.OnLineDevIPs.Contains(item.ipAddr) ? Dornerix.MiraLin.Model.OnlineStatus.在线 : Dornerix.MiraLin.Model.OnlineStatus.离线;
                 combMode = (CombineNetWorkMode)item.action;
                 // A stationId of 0 maps to station type 0, and any other value maps to 1.
                 sttype = (CombineNetStationType)(item.stationId == 0? 0: 1);

@@ -13,19 +13,16 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 
-using Microsoft.Toolkit.Mvvm.ComponentModel;
-using Microsoft.Toolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
 
 using Microsoft.Win32;
 
 using Newtonsoft.Json;
 
-using QuabeRex.Converters;
 using QuabeRex.Helper;
 using QuabeRex.Models;
 using QuabeRex.Resource;
-using QuabeRex.Services;
-using QuabeRex.Services.Protocols;
 using QuabeRex.UserControls;
 using QuabeRex.Views;
 
@@ -34,11 +31,8 @@ using Dornerix.MiraLin.Model;
 
 using MiraLin;
 
-using SetupGuide;
 
-using UpdataDevice;
 
-using Parameter = QuabeRex.Models.Parameter;
 
 namespace QuabeRex.ViewModels
 {
@@ -81,12 +75,6 @@ namespace QuabeRex.ViewModels
         private int Height = 1080;
         public ROIParams curRoi = null;
         private MainWindow view;
-        public RelayCommand<TreeViewItem> CMDUpdataTreeViewItem { get; }
-        public RelayCommand<object> CMDRefreshCommunicationInterfaceDevices { get; set; }
-        public RelayCommand<object> CMDConnect { get; }
-        public RelayCommand<object> CMDDisconnect { get; }
-        public RelayCommand<object> CMDPreview { get; }
-        public RelayCommand<object> CMDStopPreview { get; }
         public RelayCommand<object> CMDSelectedItemChanged { get; }
 
         public int Language
@@ -694,17 +682,10 @@ namespace QuabeRex.ViewModels
         private RelayCommand<LibParama> cMDSetLight;
         private RelayCommand<object> cMDSetImagePro;
         private RelayCommand<object> cMDSetCodeParam;
-        private RelayCommand<object> cMDSetCodeType;
-        //编码
-        private RelayCommand<ObservableCollection<object>> dataGridEditCommand;
-        private RelayCommand<object> genCodeCommand;
 
         #endregion
 
         #region 快速/耐久性测试
-        private RelayCommand<Button> cMDRateTest;
-        private RelayCommand<Button> cMDTimeTest;
-        private RelayCommand<Button> cMDStopTest;
         #endregion
 
         #region 参数设置
@@ -712,19 +693,13 @@ namespace QuabeRex.ViewModels
 
         #endregion
         #region 预设置
-        private RelayCommand cMDSaveConfigToPC;
-        private RelayCommand cMDLoadConfigToDevice;
-        private RelayCommand cMDExport;
         #endregion
         #region 码制
-        private RelayCommand<CheckTreeViewModel> cMDCodeItemChanged;
 
         #endregion
 
         #region 识读
-        private RelayCommand cMDOpenImageView;
         private ImageViewWindow imageViewWindow;
-        private RelayCommand cMDGrabImage;
         private ROIParams lastRoi;
         private int camNo = 0;
         private uint? expo = null;
@@ -735,28 +710,21 @@ namespace QuabeRex.ViewModels
 
         #endregion
         #region 组合设置
-        private RelayCommand<CheckBox> cMDSelectWorkMode;
-        private RelayCommand<CheckBox> cMDSetAuxiliaryOutputType;
 
         #endregion
 
         #region 传输方式设置
-        private RelayCommand cMDSetTransway;
         #endregion
 
         #region 定位
-        private RelayCommand<string> cMDCharCommand;
         #endregion
         #region 预处理
-        private RelayCommand cMDPreSurSetting;
         #endregion
 
         #region 数据编辑
-        private RelayCommand cMDDataEditSetting;
         #endregion
 
         #region 多码规则设置
-        private RelayCommand cMDMultiBarCodeRuleSetting;
         private MultiBarCodeRuleWindow window;
         public MultiBarCodeRule MultiBarCodeRule { get => multiBarCodeRule; set => multiBarCodeRule = value; }
 
@@ -936,7 +904,7 @@ namespace QuabeRex.ViewModels
                 {
                     view.Dispatcher.Invoke(new Action(() =>
                     {
-                        CMDStopPreview.Execute(null);
+                        CMDStopPreview.Execute(view.btnPlayPause);
                     }));
                 }
                 else
@@ -964,11 +932,15 @@ namespace QuabeRex.ViewModels
                 CurrentItem.Device.SeriesNo = obj.SeriesNo;
                 CurrentItem.Device.SystemVersion = obj.SystemVersion;
                 CurrentItem.Device.DeviceName = obj.DeviceName;
-                CurrentItem.Device.SoftwareVersion = obj.SoftwareVersion;
+                CurrentItem.Device.SoftVersion = obj.SoftVersion;
                 view.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
                 {
                     view.tbSystemVersion.Text = Encoding.ASCII.GetString(CurrentItem.Device.SystemVersion).Trim();
-                    view.tbSoftwareVersion.Text = Encoding.ASCII.GetString(CurrentItem.Device.SoftwareVersion).Trim();
+                    view.tbSoftwareVersion.Text = Encoding.ASCII.GetString(CurrentItem.Device.SoftVersion).Trim();
+                    view.tbDeviceName.Text = Encoding.ASCII.GetString(CurrentItem.Device.DeviceName).Trim('\0', ' ');
+                    view.tbSeriesNo.Text = Encoding.ASCII.GetString(CurrentItem.Device.SeriesNo).Trim('\0', ' ');
+                    view.tbBrand.Text = Encoding.ASCII.GetString(obj.DornerixName).Trim('\0', ' ');
+                    view.tbMac.Text = Encoding.ASCII.GetString(obj.DeviceMac1).Trim('\0', ' ');
                     // Order matters: "x4promax" is tested before "x4pro" because "x4promax" also
                     // contains "x4pro". The name is trimmed and lower-cased first, so " X4ProMax "
                     // maps to 8, "x4pro" to 2, and any other name containing "x4" to 1.

@@ -1,6 +1,5 @@
-using HalconDotNet;
-using Microsoft.Toolkit.Mvvm.ComponentModel;
-using Microsoft.Toolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
 using QuabeRex.Models;
 using QuabeRex.Views;
 using System;
@@ -375,9 +374,7 @@ namespace QuabeRex.ViewModels
                 SelectCharWindow win = new SelectCharWindow(32 - length);
                 if (win.ShowDialog() == true)
                 {
-                    // MatchStr takes Appendstring from the dialog, while the other three fields
-                    // take Originstring.
-                    string newadd = (win.DataContext as SelectCharViewModel).Appendstring;
+                    string newadd = (win.DataContext as SelectCharViewModel).Originstring;
                     CurrRule1.MatchStr += newadd;
                 }
             }

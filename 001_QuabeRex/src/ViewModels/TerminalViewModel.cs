@@ -1,10 +1,9 @@
-using Microsoft.Toolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.ComponentModel;
 using Dornerix.Common;
 using Dornerix.MiraLin.Communication;
-using QuabeRex.Helper;
 using QuabeRex.Views;
 using System;
-using Microsoft.Toolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.Input;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;

@@ -1,9 +1,8 @@
-using Microsoft.Toolkit.Mvvm.ComponentModel;
-using Microsoft.Toolkit.Mvvm.Input;
+using CommunityToolkit.Mvvm.ComponentModel;
+using CommunityToolkit.Mvvm.Input;
 using Dornerix.Common;
 using Dornerix.MiraLin.Util;
 using QuabeRex.Enums;
-using QuabeRex.Helper;
 using QuabeRex.Models;
 using QuabeRex.Resource;
 using UpdataDevice.Model;

@@ -41,6 +41,14 @@ namespace QuabeRex.Views
         {
         }
 
+        /// <summary>
+        /// Loads the selected rule into the edit form, so Modify starts from that rule.
+        /// </summary>
+        private void dg_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            (this.DataContext as DataEditDetailViewModel)?.CMDSelectedItemChanged.Execute(dg.SelectedItem);
+        }
+
         //点击确定按钮
         private void Button_Click(object sender, RoutedEventArgs e)
         {

@@ -14,7 +14,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using Xceed.Wpf.Toolkit;
-using Xceed.Wpf.Toolkit.Primitives;
 
 namespace QuabeRex.Views
 {
@@ -36,6 +35,9 @@ namespace QuabeRex.Views
             // view declared in the XAML is created.
             HSystem.SetSystem("clip_region", "false");
             InitializeComponent();
+            // Assigning DataContext below selects the language box, whose handler uses the
+            // dictionaries found here.
+            IniLangRes();
             //创建并设置ViewModel
             this.DataContext = new ViewModels.MainViewModel(this);
             // The ItemsSource is taken from the view model, so this line must come after
@@ -71,7 +73,6 @@ namespace QuabeRex.Views
                 }
             };
             StateChanged += Window_StateChanged;
-            IniLangRes();
         }
 
         private void IniLangRes()
@@ -194,6 +195,15 @@ namespace QuabeRex.Views
             scrollviewer.ScrollToLeftEnd();
         }
 
+        /// <summary>
+        /// The selected item is the netTreeView node itself, an adapter or a device; the command
+        /// lists the adapters or sets the selected interface or device.
+        /// </summary>
+        private void interfaceTreeView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            (DataContext as ViewModels.MainViewModel).CMDSelectedItemChanged.Execute(e.NewValue);
+        }
+
         private void MenuItem读码器列表_Click(object sender, RoutedEventArgs e)
         {
             // On a checkable item, IsChecked has already flipped when Click fires, so checked
@@ -296,6 +306,7 @@ namespace QuabeRex.Views
 
         private void MofifyIP_Click(object sender, RoutedEventArgs e)
         {
+            if ((DataContext as ViewModels.MainViewModel).CMDModifyIP.CanExecute(null)) (DataContext as ViewModels.MainViewModel).CMDModifyIP.Execute(null);
         }
 
         private void MenuItem图像窗口_Click(object sender, RoutedEventArgs e)
@@ -433,6 +444,7 @@ namespace QuabeRex.Views
                 if (parent is DataGridRow)
                 {
                     //双击的是表格项
+                    (DataContext as ViewModels.MainViewModel).DataGridEditCommand.Execute(grid.SelectedItems);
                     return;
                 }
             }
@@ -492,7 +504,8 @@ namespace QuabeRex.Views
         }
         private void codeTypeChanged(object sender, SelectionChangedEventArgs e)
         {
-
+            // Only a decode-library row (LibParama) is acted on by the command.
+            (DataContext as ViewModels.MainViewModel)?.CMDSetCodeType.Execute((sender as FrameworkElement).DataContext);
         }
 
 
@@ -551,6 +564,12 @@ namespace QuabeRex.Views
                 // handles the press.
                 treeViewItem.Focus();
             }
+        }
+
+        private void checkView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            // Shows the code types of the selected node.
+            if (e.NewValue is ViewModels.CheckTreeViewModel item) (DataContext as ViewModels.MainViewModel).CMDCodeItemChanged.Execute(item);
         }
 
         private void checkView_MouseUp(object sender, MouseButtonEventArgs e)
@@ -750,7 +769,7 @@ namespace QuabeRex.Views
             {
                 if (System.Windows.MessageBox.Show($"{StaticResource.GetAppResourceByKey("msg46")}", StaticResource.GetAppResourceByKey("title_Message"), MessageBoxButton.YesNo, MessageBoxImage.Information) == MessageBoxResult.Yes)
                 {
-                    (this.DataContext as ViewModels.MainViewModel).PLCParams.PLCPort = 8099;
+                    (this.DataContext as ViewModels.MainViewModel).PLCParams.PLCPort = 5000;
                 }
             }
             // Binning is 4 for Profinet and 1 for every other case, including the first selection.

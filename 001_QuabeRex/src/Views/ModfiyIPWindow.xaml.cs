@@ -1,4 +1,3 @@
-using QuabeRex.ViewModels;
 using System.Windows;
 
 namespace QuabeRex.Views
@@ -11,14 +10,6 @@ namespace QuabeRex.Views
         public ModfiyIPWindow()
         {
             InitializeComponent();
-        }
-
-        /// <summary>
-        /// The view model receives this window along with both addresses.
-        /// </summary>
-        public ModfiyIPWindow(string netIP,string oldIP) : this()
-        {
-            this.DataContext = new ModfiyIPViewModel(this, netIP, oldIP);
         }
 
         private void cancelClick(object sender, RoutedEventArgs e)

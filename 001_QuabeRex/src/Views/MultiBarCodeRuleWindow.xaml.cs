@@ -77,6 +77,14 @@ namespace QuabeRex.Views
             (this.DataContext as MultiBarCodeRuleViewModel).GetParams(ref multiBarCodeRule);
         }
 
+        /// <summary>
+        /// Loads the selected rule into the edit fields and shows its position on the image.
+        /// </summary>
+        private void dg_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            (this.DataContext as MultiBarCodeRuleViewModel)?.CMDSelectedItemChanged.Execute(dg.SelectedItem);
+        }
+
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             // This runs after loading, when bkimage exists, and sets direction before mode.

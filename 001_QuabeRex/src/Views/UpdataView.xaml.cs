@@ -24,16 +24,16 @@ namespace QuabeRex.Views
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            //若不允许退出
-            if ((this.DataContext as UpdateViewModel).IsEnableUpdate)
+            //若不允许退出（升级进行中）
+            if (!(this.DataContext as UpdateViewModel).IsEnableUpdate)
             {
                 // Only TCP and HttpPost prompt; any other send type closes without asking.
                 switch ((this.DataContext as UpdateViewModel).UpdateModel.SendType)
                 {
                     case SendType.TCP:
-                        // OK during the file-info step cancels the running transfer through the
+                        // OK while the file is being sent cancels the running transfer through the
                         // view model's token source, and Cancel keeps the window open.
-                        if ((this.DataContext as UpdateViewModel).UpdateStep == UpdateStep.SendFileInfo)
+                        if ((this.DataContext as UpdateViewModel).UpdateStep == UpdateStep.SendFile)
                         {
                             if (MessageBox.Show(StaticResource.GetAppResourceByKey("msg14"), StaticResource.GetAppResourceByKey("title_Message"), MessageBoxButton.OKCancel, MessageBoxImage.Warning) == MessageBoxResult.OK)
                             {

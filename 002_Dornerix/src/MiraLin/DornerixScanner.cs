@@ -255,6 +255,10 @@ namespace MiraLin
             return (byte[])command;
         }
 
+        /// <summary>
+        /// UDP 指令（搜索、改IP、组网列表）发往的地址，默认为广播地址；在创建 UDP 客户端时读取
+        /// </summary>
+        public static string UdpTargetAddress { get; set; } = "255.255.255.255";
 
 
         /// <summary>
@@ -441,7 +445,7 @@ namespace MiraLin
         private void Commucation_cbTestStatus(bool obj)
         {
             isOnTest = obj;
-            CbTestState?.BeginInvoke(null, obj, null, null);
+            Task.Run(() => CbTestState?.Invoke(null, obj));
         }
 
         private void Commucation_cbStopAutoTuningStatus(bool obj)
@@ -518,7 +522,7 @@ namespace MiraLin
             Console.WriteLine("实时预览状态" + (obj ? "开" : "关"));
             isOnPreview = obj;
 
-            CbPreviewState?.BeginInvoke(null, isOnPreview, null, null);
+            Task.Run(() => CbPreviewState?.Invoke(null, obj));
         }
 
         /// <summary>
@@ -815,15 +819,15 @@ namespace MiraLin
                 // payload is image JSON and not readable text.
                 if (Encoding.Default.GetString(cmd) == "BSRVIEW" || Encoding.Default.GetString(cmd) == "OPIMAGE")
                 {
-                    ReceiveMessageEvent?.BeginInvoke(respondData.str0, respondData.str1, string.Format("：Image,Length{0}", respondData.Datalen), null, null);
+                    Task.Run(() => ReceiveMessageEvent?.Invoke(respondData.str0, respondData.str1, string.Format("：Image,Length{0}", respondData.Datalen)));
                 }
                 else if (data == null)
                 {
-                    ReceiveMessageEvent?.BeginInvoke(respondData.str0, respondData.str1, "：Null", null, null);
+                    Task.Run(() => ReceiveMessageEvent?.Invoke(respondData.str0, respondData.str1, "：Null"));
                 }
                 else
                 {
-                    ReceiveMessageEvent?.BeginInvoke(respondData.str0, respondData.str1, Encoding.Default.GetString(data), null, null);
+                    Task.Run(() => ReceiveMessageEvent?.Invoke(respondData.str0, respondData.str1, Encoding.Default.GetString(data)));
                 }
 
 
@@ -1400,7 +1404,7 @@ namespace MiraLin
 
                 if (imageData.Image == null)
                     return;
-                ReceiveImageDataEvent?.BeginInvoke(imageData, null, null);
+                Task.Run(() => ReceiveImageDataEvent?.Invoke(imageData));
             }
             catch (Exception ex)
             {
@@ -1428,8 +1432,8 @@ namespace MiraLin
 
                 if (imageData.Image == null)
                     return;
-                ReceiveOnlyImageDataEvent?.BeginInvoke(imageData.Image, null, null);
-                ReceiveTrigerImageDataEvent?.BeginInvoke(imageData, null, null);
+                Task.Run(() => ReceiveOnlyImageDataEvent?.Invoke(imageData.Image));
+                Task.Run(() => ReceiveTrigerImageDataEvent?.Invoke(imageData));
 
             }
             catch (Exception ex)

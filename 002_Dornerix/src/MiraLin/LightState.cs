@@ -9,6 +9,10 @@ namespace MiraLin
     public enum LightState : byte
     {
         /// <summary>
+        /// 全部熄灭
+        /// </summary>
+        None = 0,
+        /// <summary>
         /// 红灯右上灯状态
         /// </summary>
         RedRightTop = 0b_1000_0000,

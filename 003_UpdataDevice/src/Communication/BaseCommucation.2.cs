@@ -15,6 +15,7 @@ namespace UpdataDevice.Communication
     public enum NetType
     {
         Wifi = 0,
-        NetworkCable
+        NetworkCable,
+        LocalHost
     }
 }

@@ -14,7 +14,7 @@ namespace UpdataDevice.Communication
         #region 成员变量定义
 
         /// <summary>
-        /// 0 after UGENDXX OK and the device's code after UGENDXX ER, written before
+        /// 0 after UGENDXX AS and the device's code after UGENDXX ER, written before
         /// autoResetEventAac is set.
         /// </summary>
         public int updateerr = 0;
@@ -195,7 +195,7 @@ namespace UpdataDevice.Communication
                                 // InteractUI is queued, so updateerr is written before
                                 // autoResetEventAac releases the waiter. These frames also reach
                                 // InteractUI, whose default branch pushes them and sets the event
-                                // again when their EnumCommandWord value is nonzero.
+                                // on OK and ER when their EnumCommandWord value is nonzero.
                                 if (glo.First1String == EnumCommandWord.UGFILET.ToString() || glo.First1String == EnumCommandWord.UGBEGIN.ToString() || glo.First1String == EnumCommandWord.UGFILEI.ToString() || glo.First1String == EnumCommandWord.UGENDXX.ToString() || glo.First1String == EnumCommandWord.UGSTOPX.ToString())
                                 {
                                     switch (glo.First1String)
@@ -243,10 +243,10 @@ namespace UpdataDevice.Communication
                                             }
                                             break;
                                         case "UGENDXX":
+                                            // OK only acknowledges the end frame (InteractUI
+                                            // releases that wait); AS or ER is the result.
                                             if (glo.First0String == "OK")
                                             {
-                                                updateerr = 0;
-                                                autoResetEventAac.Set();
                                             }
                                             else if (glo.First0String == "ER")
                                             {
@@ -259,7 +259,8 @@ namespace UpdataDevice.Communication
                                             }
                                             else if (glo.First0String == "AS")
                                             {
-
+                                                updateerr = 0;
+                                                autoResetEventAac.Set();
                                             }
                                             break;
                                         case "UGSTOPX":
@@ -1051,8 +1052,10 @@ namespace UpdataDevice.Communication
                 {
                     if (comStruct.tail[4] != 0xAA)
                     {
+                        comStruct.Reset();
                         checkStep = CheckStep.None;
                         WriteLog("帧尾验证失败");
+                        return false;
                     }
                     else
                         checkStep = CheckStep.TailChecked;

@@ -62,7 +62,18 @@ namespace UpdataDevice.Communication
         }
     }
 
-    public class NetworkAdapterInfo
+    /// <summary>
+    /// 通信接口（设备列表中的接口节点：网卡、串口）
+    /// </summary>
+    public abstract class CommunicationInterface
+    {
+        /// <summary>
+        /// 是否为同一接口
+        /// </summary>
+        public abstract bool IsEquals(CommunicationInterface other);
+    }
+
+    public class NetworkAdapterInfo : CommunicationInterface
     {
         public NetworkAdapterInfo(NetType netType, string iPV4)
         {
@@ -71,6 +82,14 @@ namespace UpdataDevice.Communication
         }
         public NetType NetType { get; set; }
         public string IPV4 { get; set; }
+
+        /// <summary>
+        /// 同一 IPv4 地址即同一网卡
+        /// </summary>
+        public override bool IsEquals(CommunicationInterface other)
+        {
+            return other is NetworkAdapterInfo adapter && adapter.IPV4 == IPV4;
+        }
 
         /// <summary>
         /// Formats as "&lt;NetType&gt;[&lt;address&gt;]".

@@ -19,7 +19,11 @@ namespace UpdataDevice.Communication
 
         private int serverPort = 8087;
 
-        private string broadcastPath = "255.255.255.255"; //广播地址
+        /// <summary>
+        /// 搜索请求发往的地址，默认为广播地址；在创建 UDP_Client 时读取（同 DornerixScanner.UdpTargetAddress）
+        /// </summary>
+        public static string UdpTargetAddress { get; set; } = "255.255.255.255";
+        private string broadcastPath = UdpTargetAddress; //广播地址
         private int localPort = 12356; // 接收端口
         public event Action<DEVICE_INFO, string, string> CbFindDevice;
         IPEndPoint RemoteIpEndPoint;
@@ -33,12 +37,11 @@ namespace UpdataDevice.Communication
         string ip;
         public void Dispose()
         {
-            // The flags are cleared before the socket closes so the New-protocol loop can leave on
-            // its own, and the thread is aborted for the Old loop, which never checks them.
+            // The flags are cleared before the socket closes, so both receive loops leave on their
+            // own once the blocked Receive fails.
             stopflag = true;
             recviceData = false;
             Thread.Sleep(1);
-            sd?.Abort();
             udpClient?.Close();
             udpClient = null;
             base.Dispose();
@@ -189,8 +192,8 @@ namespace UpdataDevice.Communication
             IPEndPoint remoteIpEndPoint = new IPEndPoint(IPAddress.Any, serverPort);
             Byte[] receiveBytes = null;
 
-            // This loop never ends by itself; Dispose stops it by aborting the thread.
-            while (true)
+            // Dispose clears recviceData to end this loop.
+            while (recviceData)
             {
                 try
                 {

@@ -67,11 +67,11 @@ namespace UpdataDevice.UpdataGrade
         }
 
         /// <summary>
-        /// 发送一帧，失败时重试，直到 tryCount 达到 MaxTry
+        /// 发送一帧，失败时重试，每帧最多 MaxTry 次；tryCount 累计本步骤的发送次数
         /// </summary>
         public bool SendReTry(byte[] data)
         {
-            while (tryCount < MaxTry)
+            for (int i = 0; i < MaxTry; i++)
             {
                 tryCount++;
                 if (comm.SendData(data))

@@ -48,6 +48,8 @@ namespace UpdataDevice.UpdataGrade
             if (comm.IsConnect)
             {
                 comm.SendData((byte[])new CommandWordTool("EXCONNX"));
+                // Takes the device's answer here, so it cannot release the first upgrade step's wait.
+                comm.autoResetEventAac.WaitOne(2000);
             }
         }
 

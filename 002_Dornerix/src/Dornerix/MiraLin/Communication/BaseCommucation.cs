@@ -989,7 +989,7 @@ namespace Dornerix.MiraLin.Communication
             int j = 0;
             while (true)
             {
-                if (this.checkStep.Equals(CheckStep.HeadChecked))
+                if (this.checkStep.Equals(CheckStep.HeadChecked) || this.checkStep.Equals(CheckStep.BodyChecked))
                 {
                     break;
                 }

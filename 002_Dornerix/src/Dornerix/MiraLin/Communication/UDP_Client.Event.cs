@@ -8,11 +8,10 @@ namespace Dornerix.MiraLin.Communication
         /// </summary>
         public void Dispose()
         {
-            // Clearing the flag alone cannot stop a Receive that is blocked, so the thread is also
-            // aborted and the socket closed.
+            // Clearing the flag alone cannot stop a Receive that is blocked, so the socket is also
+            // closed, which ends the blocked Receive and with it the loop.
             stopflag = true;
             recviceData = false;
-            sd?.Abort();
             udpClient?.Close();
             udpClient = null;
             base.Dispose();

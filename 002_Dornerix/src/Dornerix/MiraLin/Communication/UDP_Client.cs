@@ -27,9 +27,9 @@ namespace Dornerix.MiraLin.Communication
 
         bool stopflag;
         /// <summary>
-        /// 广播地址
+        /// 广播地址（取自 DornerixScanner.UdpTargetAddress）
         /// </summary>
-        private string broadcastPath = "255.255.255.255";
+        private string broadcastPath = global::MiraLin.DornerixScanner.UdpTargetAddress;
         /// <summary>
         /// 本地端口
         /// </summary>
@@ -128,7 +128,7 @@ namespace Dornerix.MiraLin.Communication
                     udpClient.Client.Bind(localEndPoint);
                 }
 
-                // Sends go to the limited broadcast address on serverPort until a time-sync reply
+                // Sends go to broadcastPath on serverPort until a time-sync reply
                 // re-targets RemoteIpEndPoint.
                 RemoteIpEndPoint = new IPEndPoint(IPAddress.Parse(broadcastPath), serverPort);
 
