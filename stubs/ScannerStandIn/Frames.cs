@@ -86,8 +86,8 @@ namespace ScannerStandIn
         public byte Type;
         public byte[] Data;
 
-        /// <summary>True when the two command bytes hold <paramref name="number"/> in either byte order.</summary>
-        public bool Is(int number) => ((B1 << 8) | B2) == number || ((B2 << 8) | B1) == number;
+        /// <summary>True when the command bytes hold <paramref name="number"/> as CommTool.Package writes it (B2 = hi, B1 = lo).</summary>
+        public bool Is(int number) => ((B2 << 8) | B1) == number;
 
         /// <summary>Builds a frame with the command bytes at [1] and [2] as given.</summary>
         public static byte[] Build(byte b1, byte b2, byte type, byte[] data)

@@ -2,7 +2,7 @@
 // stand-in devices, loopback only. What it answers:
 //   TCP <device ip>:8087  new protocol, one Session per connection, answers from StandInDevice.
 //   TCP <device ip>:8088  old protocol upgrade: command numbers 29 start, 32 file info, 33 chunk,
-//                         30 end, 31 abort (either byte order); each frame gets an ack (data 0x01);
+//                         30 end, 31 abort (frame[2] hi, frame[1] lo); each frame gets an ack (data 0x01);
 //                         the end frame gets the ack and, after a gap, a second ack (or a frame
 //                         whose data is the error code). Keep-alive "alive!\0" is echoed.
 //   UDP 127.0.0.1:8087    SRDVICE -> every device answers |OK|SRDVICE|00|<DEVICE_INFO>| from its
@@ -317,7 +317,7 @@ namespace ScannerStandIn
         {
             byte[] Frame(params byte[] data) => OldPacket.Build(p.B1, p.B2, 1, data);
             byte[] ack = Frame(0x01);
-            device.Log("OLD:" + Math.Min((p.B1 << 8) | p.B2, (p.B2 << 8) | p.B1));
+            device.Log("OLD:" + ((p.B2 << 8) | p.B1));
             if (device.Silent) return;
             if (p.B1 == 0x66 && p.B2 == 0x66) { Write(OldPacket.Build(0x66, 0x66, 1, p.Data)); return; }
             int code = 0;
