@@ -36,7 +36,7 @@ namespace Dornerix.Tests
         {
             var statuses = new List<UpdataStatus>();
             upgrade.StatusChanged += (dev, status) => statuses.Add(status);
-            upgrade.FilePath = file;
+            upgrade._filePath = file;
             upgrade.IniConnect();
             upgrade.Connect();
             bool ok = upgrade.UpGradeWorker();

@@ -60,12 +60,6 @@ namespace UpdataDevice.UpdataGrade
             }
         }
 
-        public string FilePath
-        {
-            get { return _filePath; }
-            set { _filePath = value; }
-        }
-
         /// <summary>
         /// 发送一帧，失败时重试，每帧最多 MaxTry 次；tryCount 累计本步骤的发送次数
         /// </summary>

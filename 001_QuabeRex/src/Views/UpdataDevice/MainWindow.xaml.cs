@@ -92,7 +92,7 @@ namespace UpdataDevice
             BaseUpGrade up = dev.CommucationType == CommucationType.New
                 ? new NewUpGrade(dev, (UpGradeType)cbxUpGradeType.SelectedItem)
                 : (BaseUpGrade)new OldUpGrade(dev);
-            up.FilePath = file;
+            up._filePath = file;
             // The start step counts 10000000, then every byte of the file.
             progress.Maximum = 10000000 + new FileInfo(file).Length;
             progress.Value = 0;
