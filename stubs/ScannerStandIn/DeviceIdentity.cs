@@ -1,10 +1,10 @@
 // Stand-in for the scanner device (a device, not a rebuilt SDK): who a stand-in device says it
 // is. It answers nothing itself; its DEVICE_INFO bytes are what the device sends in the SRDVICE
 // and SDPOBRD replies (new protocol) and in the 0x2313 search reply (old protocol).
-// DEVICE_INFO layout (decided by the lead): ASCII, each field zero-padded to its fixed size, in
+// DEVICE_INFO layout, 338 bytes: ASCII, each field zero-padded to its fixed size, in
 // this order: DornerixName[12] DeviceMac1[18] BarCodeValue[60] DeviceName[32] DeviceId[32]
 // Labelcode[32] Customer[32] DeviceMode[32] HardVersion[6] SoftVersion[19] SeriesNo[32]
-// SystemVersion[19] ImageWidth[6] ImageHeight[6] = 338 bytes; width and height are six ASCII
+// SystemVersion[19] ImageWidth[6] ImageHeight[6]; width and height are six ASCII
 // digits, zero-left-padded ("000640").
 using System;
 using System.Text;

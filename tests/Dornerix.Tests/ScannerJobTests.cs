@@ -2,6 +2,7 @@ using System.Collections.Concurrent;
 using System.Drawing;
 using System.Net;
 using System.Text;
+using Dornerix.Common;
 using Dornerix.MiraLin.Model;
 using Dornerix.MiraLin.Util;
 using MiraLin;
@@ -100,6 +101,39 @@ namespace Dornerix.Tests
             Assert.Equal(123, scanner.DeviceConfig.defaultLib.IMAGE_PARAM_EXPOSURE_PARAM_nFixedExposure);
             Assert.Equal(8, scanner.DeviceConfig.libConfigs.Length);
             Assert.Equal("group1", (string)scanner.mJObject["N"]["403"]);
+        }
+
+        /// <summary>
+        /// Save to PC and load to device (MainViewModel.4): plain XML (IsPlaintext 1) and the
+        /// encoded JSON; the loaded file's values reach the device.
+        /// </summary>
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void SaveConfigurationToPcAndLoadItBack(bool plain)
+        {
+            var device = standIn.Device;
+            device.SetParam("D", "515", "123");
+            Connect();
+            Assert.Equal(0, scanner.GetConfig());
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".djpc");
+            try
+            {
+                if (plain) TextOperate.WriteXML(path, scanner.DeviceConfig);
+                else TextOperate.WriteText(path, TextOperate.EncrptStr(JsonConvert.SerializeObject(scanner.DeviceConfig)));
+                device.SetParam("D", "515", "77");
+
+                DeviceConfig loaded = plain ? TextOperate.ReadXML<DeviceConfig>(path)
+                    : JsonConvert.DeserializeObject<DeviceConfig>(TextOperate.Decrypt(TextOperate.ReadText(path)));
+                if (plain) loaded.SetParamsSymbol();
+                Assert.Equal(scanner.DeviceConfig.GetString(scanner.mJObject), loaded.GetString(scanner.mJObject));
+                Assert.Equal(0, scanner.LoopSend(new List<string> { loaded.GetString(scanner.mJObject) }));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+            Assert.Equal("123", device.GetParam("D", "515"));
         }
 
         [Fact]

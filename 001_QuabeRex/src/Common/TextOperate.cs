@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Xml.Serialization;
 
@@ -33,7 +35,7 @@ namespace Dornerix.Common
         {
             using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
-                return (T)new XmlSerializer(typeof(T)).Deserialize(fs);
+                return (T)CreateSerializer(typeof(T)).Deserialize(fs);
             }
         }
 
@@ -44,7 +46,33 @@ namespace Dornerix.Common
         {
             using (FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write))
             {
-                new XmlSerializer(typeof(T)).Serialize(fs, obj);
+                CreateSerializer(typeof(T)).Serialize(fs, obj);
+            }
+        }
+
+        /// <summary>
+        /// XmlSerializer that leaves out the public fields marked [NonSerialized], as Json.NET
+        /// does in the encoded mode, in the type and in every type its members hold
+        /// </summary>
+        private static XmlSerializer CreateSerializer(Type type)
+        {
+            XmlAttributeOverrides overrides = new XmlAttributeOverrides();
+            IgnoreNonSerialized(type, overrides, new HashSet<Type>());
+            return new XmlSerializer(type, overrides);
+        }
+
+        private static void IgnoreNonSerialized(Type type, XmlAttributeOverrides overrides, HashSet<Type> seen)
+        {
+            if (type.IsArray) type = type.GetElementType();
+            if (type.IsPrimitive || type == typeof(string) || !seen.Add(type)) return;
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (!field.IsNotSerialized) IgnoreNonSerialized(field.FieldType, overrides, seen);
+                else if (overrides[field.DeclaringType, field.Name] == null) overrides.Add(field.DeclaringType, field.Name, new XmlAttributes { XmlIgnore = true });
+            }
+            foreach (PropertyInfo property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                IgnoreNonSerialized(property.PropertyType, overrides, seen);
             }
         }
 
