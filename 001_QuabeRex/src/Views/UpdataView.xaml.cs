@@ -15,7 +15,13 @@ namespace QuabeRex.Views
         public UpdataView(DornerixScanner scanner, string deviceIP)
         {
             InitializeComponent();
-            this.DataContext = new UpdateViewModel(scanner, deviceIP);
+            UpdateViewModel viewModel = new UpdateViewModel(scanner, deviceIP);
+            // Raised on the upgrade's pool thread; a failed transfer is shown as the view model shows its results there.
+            viewModel.SendFileRes += ok =>
+            {
+                if (!ok) MessageBox.Show(StaticResource.GetAppResourceByKey("msg47"), StaticResource.GetAppResourceByKey("title_Error"), MessageBoxButton.OK, MessageBoxImage.Hand);
+            };
+            this.DataContext = viewModel;
         }
 
         private void IconButton_Click(object sender, RoutedEventArgs e)
