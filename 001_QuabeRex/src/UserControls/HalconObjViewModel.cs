@@ -50,6 +50,7 @@ namespace QuabeRex.UserControls
         private bool isOnDrawing = false;
 
         private ImageSize _imageSize;
+        private bool _imagePartFitted;
 
         private PointF _curPositation;
 
@@ -241,7 +242,7 @@ namespace QuabeRex.UserControls
             {
                 // Returning early on an unchanged size keeps the current zoom and pan while frames
                 // of the same size keep arriving.
-                if (_imageSize != null && _imageSize.Height == value.Height && _imageSize.Width == value.Width)
+                if (_imagePartFitted && _imageSize != null && _imageSize.Height == value.Height && _imageSize.Width == value.Width)
                 {
                     return;
                 }
@@ -251,6 +252,12 @@ namespace QuabeRex.UserControls
                 int Width = _imageSize.Width;
                 var HtHeight = view.hSmartWindowControlWPF1.ActualHeight;
                 var HtWidth = view.hSmartWindowControlWPF1.ActualWidth;
+                _imagePartFitted = HtHeight > 0 && HtWidth > 0;
+                if (!_imagePartFitted)
+                {
+                    RaisePropertyChanged("ImageSize");
+                    return;
+                }
                 // If the image is relatively taller than the window, full height is shown and
                 // columns are padded equally on both sides; otherwise rows are padded. For a
                 // 480-row, 640-column image in a window 300 high and 600 wide: 480/640 = 0.75 >=
@@ -599,7 +606,8 @@ namespace QuabeRex.UserControls
                 }
             }
 
-            viewmodel.CbOnSourceImageChanged?.Invoke(new HImage(viewmodel.DisplayImage));
+            if (viewmodel.DisplayImage != null && viewmodel.DisplayImage.IsInitialized())
+                viewmodel.CbOnSourceImageChanged?.Invoke(new HImage(viewmodel.DisplayImage));
         }
 
         /// <summary>
@@ -1032,14 +1040,14 @@ namespace QuabeRex.UserControls
             dlg.DefaultExt = "png";
             dlg.Filter =
                 "PNG Files (*.png)|*.png|BMP Files (*.bmp)|*.bmp|"
-            + "JPG Files (*.jpg)|*.jpg|JPEG Files (*.jpeg)|*.jpeg|"
-            + "GIF Files (*.gif)|*.gif";
+            + "JPG Files (*.jpg)|*.jpg|JPEG Files (*.jpeg)|*.jpeg";
             if (dlg.ShowDialog() == true)
             {
                 string fileName = dlg.FileName;
-                // The format passed to WriteImage is the text after the last dot, so "scan.jpg"
-                // gives "jpg". The 0 is the fill value.
+                // The format passed to WriteImage is the text after the last dot, so "scan.png"
+                // gives "png"; "jpg" is passed as "jpeg". The 0 is the fill value.
                 string type = fileName.Substring(fileName.LastIndexOf(".") + 1);
+                if (type.ToLower() == "jpg") type = "jpeg";
                 HOperatorSet.WriteImage(obj as HObject,
                     type, 0, fileName);
             }
