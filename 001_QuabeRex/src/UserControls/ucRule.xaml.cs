@@ -310,6 +310,10 @@ namespace QuabeRex.UserControls
             _top = top;
             _right = right;
             _bottom = bottom;
+            this.left = (int)Math.Round(left * 100.0 / width);
+            this.top = (int)Math.Round(top * 100.0 / height);
+            this.right = (int)Math.Round(right * 100.0 / width);
+            this.bottom = (int)Math.Round(bottom * 100.0 / height);
 
             double x1 = (_left/1.0)/(width*1.0)*canvas1.ActualWidth;
             double y1 = (_top/1.0)/(height*1.0)*canvas1.ActualHeight;
