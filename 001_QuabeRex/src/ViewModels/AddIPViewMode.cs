@@ -84,11 +84,16 @@ namespace QuabeRex.ViewModels
                         socket.Send(getDeviceData);
                         var user = 0;
                         var DeviceResultRawDataList = new List<byte>();
-                        // There are at most 11 reads, each after a 100 ms pause. Receive blocks
-                        // until data arrives.
+                        // There are at most 11 attempts, each after a 100 ms pause. An attempt
+                        // with no data waiting does not read.
                         while (!(user > 10))
                         {
                             System.Threading.Thread.Sleep(100);
+                            if (socket.Available == 0)
+                            {
+                                user++;
+                                continue;
+                            }
                             var cnt = socket.Receive(DeviceResultRawData);
                             DeviceResultRawDataList.AddRange(DeviceResultRawData.Take(cnt));
                             DEVICE_INFO device_INFO = new DEVICE_INFO();
