@@ -255,8 +255,8 @@ namespace QuabeRex.Models
         private String _defaultvalue;
 
         /// <summary>
-        /// In hex mode the getter returns each ASCII byte of the stored text as two uppercase hex
-        /// digits, so "A1" reads as "4131". Characters outside ASCII encode as '?' and read back as
+        /// In hex mode the getter returns each byte of the stored text as two uppercase hex
+        /// digits, so "A1" reads as "4131". Characters above 0xFF encode as '?' and read back as
         /// "3F".
         /// </summary>
         public String Value
@@ -265,7 +265,7 @@ namespace QuabeRex.Models
             {
                 if (isHex)
                 {
-                    byte[] bytes = Encoding.ASCII.GetBytes(_value);
+                    byte[] bytes = Encoding.Latin1.GetBytes(_value);
                     string hex = "";
                     for (int i = 0; i < bytes.Length; i++)
                     {
@@ -297,9 +297,9 @@ namespace QuabeRex.Models
                           Byte.Parse(fix.Substring(i * 2, 2),
                             System.Globalization.NumberStyles.HexNumber);
                     }
-                    // ASCII decoding turns bytes above 0x7F into '?', so such bytes do not survive
+                    // Each byte becomes the character with the same code, so every byte survives
                     // a round trip.
-                    _value = Encoding.ASCII.GetString(outputBytes);
+                    _value = Encoding.Latin1.GetString(outputBytes);
                 }
                 else
                 {

@@ -43,9 +43,9 @@ namespace QuabeRex.ViewModels
                         bytes[i] = byte.Parse(realValue.Substring(i * 2, 2), System.Globalization.NumberStyles.HexNumber);
                     }
 
-                    // ASCII decoding gives one character per byte, and bytes above 0x7F come out
-                    // as "?".
-                    return System.Text.Encoding.ASCII.GetString(bytes);
+                    // Each byte becomes one character with the same code, so values
+                    // above 0x7F are kept as entered.
+                    return new string(System.Array.ConvertAll(bytes, b => (char)b));
                 }
             }
         }

@@ -135,8 +135,10 @@ namespace QuabeRex.ViewModels
                 if (!(scanner.IsConnect && !string.IsNullOrEmpty(newValue)) || newValue == gep.Value)
                     return;
                 // The device receives SendNewValue, while the grid keeps NewValue. The two can
-                // differ, since the dialog provides both.
-                int ret = scanner.SendCMD("CFSAXXX|" + gep.Key + "|" + sendNewValue, 500);
+                // differ, since the dialog provides both. A hex value goes out as its raw bytes.
+                int ret = gep.IsHex
+                    ? scanner.SendCMD("CFSAXXX|" + gep.Key, System.Text.Encoding.Latin1.GetBytes(sendNewValue), 500)
+                    : scanner.SendCMD("CFSAXXX|" + gep.Key + "|" + sendNewValue, 500);
                 if (ret == 0)
                 {
                     Console.WriteLine("DoneCFSAXXX|" + gep.Key + "|" + newValue);
