@@ -234,6 +234,7 @@ namespace QuabeRex.ViewModels
                 // ShowDialog blocks until the chart window closes; the test keeps feeding AddData
                 // while it is open.
                 childwin.ShowDialog();
+                scanner.ReceiveTestRateResultEvent -= (childwin.DataContext as ChartViewModel).AddData;
                 // Closing the chart stops the test. CanExecute requires IsOnTest, so nothing is
                 // sent if the test already stopped.
                 if (CMDStopTest.CanExecute(b))
@@ -279,6 +280,7 @@ namespace QuabeRex.ViewModels
                 childwin.Owner = view as Window;
                 scanner.ReceiveTestRateResultEvent += (childwin.DataContext as ChartViewModel).AddData;
                 childwin.ShowDialog();
+                scanner.ReceiveTestRateResultEvent -= (childwin.DataContext as ChartViewModel).AddData;
                 if (CMDStopTest.CanExecute(b))
                     CMDStopTest.Execute(b);
             }
