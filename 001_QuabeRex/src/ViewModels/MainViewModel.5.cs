@@ -418,14 +418,15 @@ namespace QuabeRex.ViewModels
                 // curRoi is read when the task runs, not when SendROI was called.
                 Task.Run(() =>
                 {
-                    if (curRoi.Equals(lastRoi) && !realtime) return;
-                    string s = curRoi.ConvertToCommandWordString();
+                    var roi = curRoi;
+                    if (roi.Equals(lastRoi) && !realtime) return;
+                    string s = roi.ConvertToCommandWordString();
                     int v = scanner.SendCMD("CFSAXXX|" + s, 500);
                     // lastRoi is recorded only on a 0 reply, so a failed send is retried on the
                     // next call.
                     if (v == 0)
                     {
-                        lastRoi = curRoi;
+                        lastRoi = roi;
                         Console.WriteLine("Done" + s);
                     }
                 });
