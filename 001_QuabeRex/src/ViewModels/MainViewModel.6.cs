@@ -41,7 +41,7 @@ namespace QuabeRex.ViewModels
             if (scanner != null)
                 scanner.ParamsVerCtrl = StaticResource.ParamsVerionControl;
             //获取设备配置
-            if (scanner.GetConfig() != 0)
+            if (scanner == null || scanner.GetConfig() != 0)
             {
                 // Any nonzero result from GetConfig counts as failure, and no page is touched.
                 System.Windows.MessageBox.Show(view, StaticResource.GetAppResourceByKey("msg9"), StaticResource.GetAppResourceByKey("title_GetParameters"), MessageBoxButton.OK, MessageBoxImage.Warning);
