@@ -585,14 +585,14 @@ namespace QuabeRex.ViewModels
         }
 
         /// <summary>
-        /// Every device in DevicesList is placed under the given interface, unsorted. Folds match
-        /// on local and device IP only.
+        /// The devices of DevicesList found through the given adapter are placed under it,
+        /// unsorted. Folds match on local and device IP only.
         /// </summary>
         private void UpdateDevGroup(CommunicationInterface selectInterface)
         {
             List<object> devListobjs = new List<object>();
             List<DeviceInfoModel> tobeFlodItems = new List<DeviceInfoModel>();
-            DevicesList.ToList().ForEach(x =>
+            DevicesList.Where(x => !(selectInterface is NetworkAdapterInfo adapter) || adapter.IPV4 == x.LocalIP).ToList().ForEach(x =>
             {
                 if (DeviceListfold.Count > 0 &&
                 DeviceListfold.ToList().Exists(dev => dev.LocalIP == x.LocalIP && dev.DeviceIP == x.DeviceIP))

@@ -158,12 +158,11 @@ namespace QuabeRex.ViewModels
                             isFinded = true;
                             DependencyObject container = view.netTreeView.ItemContainerGenerator.ContainerFromItem(obj);
                             IEnumerable source = ((TreeViewItem)(object)container).ItemsSource;
-                            // If this adapter node has no child list yet, DevicesList is replaced
-                            // by a new list holding just this device, and the previous contents
-                            // are dropped.
+                            // If this adapter node has no child list yet, this device is added to
+                            // DevicesList and the adapter's group is rebuilt.
                             if (source == null || (!(source is List<object>)) || (source as List<object>).Count == 0)
                             {
-                                DevicesList = new List<DeviceInfoModel>();
+                                if (DevicesList == null) DevicesList = new List<DeviceInfoModel>();
                                 AddDeviceToList(devs[i], DevicesList);
                                 UpdateDevGroup(item);
                                 ((TreeViewItem)(object)container).ExpandSubtree();
@@ -334,6 +333,7 @@ namespace QuabeRex.ViewModels
                     Width = scanner.ImageWidth;
                 }
                 HOperatorSet.ZoomImageSize(image, out sourceImage, Width, Height, "constant");  //图像缩放
+                image.Dispose();
 
                 //更新UI类线程
                 view.InvokeIfRequired(() =>
@@ -640,7 +640,10 @@ namespace QuabeRex.ViewModels
                 {
                     view.InvokeIfRequired(() =>
                     {
-                        (new Bitmap(img as Bitmap)).Save(filePath, ImageFormat.Bmp);
+                        using (Bitmap copy = new Bitmap(img as Bitmap))
+                        {
+                            copy.Save(filePath, ImageFormat.Bmp);
+                        }
                     });
                 }
                 catch
