@@ -218,15 +218,20 @@ namespace QuabeRex.ViewModels
             StartChar = multiBarCodeRule.StartChar;
             RuleReplyEnable = multiBarCodeRule.RuleReplyEnable;
             RuleReplyString = multiBarCodeRule.RuleReplyString;
-            // A missing rule array returns here, so image size, view and the requery hook below
-            // are never set.
+            ImageHeight = h;
+            ImageWidth = w;
+            view = wnd;
+
+            // Toolkit RelayCommands do not follow CommandManager themselves. This hook makes WPF's
+            // requery reach their CanExecute.
+            CommandManager.RequerySuggested += CommandManager_RequerySuggested;
+            // A missing rule array returns here and leaves the list empty.
             if (multiBarCodeRule.Multirule1 == null) return;
             Multirule1.Clear();
             for(int i=0;i< multiBarCodeRule.Multirule1.Length; i++)
             {
-                // A null entry stops the copy. Entries after it are dropped and the rest of the
-                // constructor is skipped.
-                if (multiBarCodeRule.Multirule1[i] == null) return;
+                // A null entry stops the copy. Entries after it are dropped.
+                if (multiBarCodeRule.Multirule1[i] == null) break;
                 // Entries with all five switches off count as unused slots and are not listed.
                 if (multiBarCodeRule.Multirule1[i].SmbOn == 0
                     && multiBarCodeRule.Multirule1[i].LenOn == 0
@@ -237,13 +242,6 @@ namespace QuabeRex.ViewModels
                 // entry in the passed-in array.
                 Multirule1.Add(multiBarCodeRule.Multirule1[i]);
             }
-            ImageHeight = h;
-            ImageWidth = w;
-            view = wnd;
-
-            // Toolkit RelayCommands do not follow CommandManager themselves. This hook makes WPF's
-            // requery reach their CanExecute.
-            CommandManager.RequerySuggested += CommandManager_RequerySuggested;
         }
 
         /// <summary>
@@ -343,7 +341,7 @@ namespace QuabeRex.ViewModels
             {
                 // The dialog gets the room left. For example, a StartChar of "AB" allows 14 more
                 // characters.
-                SelectCharWindow win = new SelectCharWindow(16-StartChar.Length);
+                SelectCharWindow win = new SelectCharWindow(16-(StartChar?.Length ?? 0));
                 if (win.ShowDialog() == true)
                 {
                     string newadd = (win.DataContext as SelectCharViewModel).Originstring;
@@ -352,7 +350,7 @@ namespace QuabeRex.ViewModels
             }
             if (str == "Interval")
             {
-                SelectCharWindow win = new SelectCharWindow(16 - IntervalChar.Length);
+                SelectCharWindow win = new SelectCharWindow(16 - (IntervalChar?.Length ?? 0));
                 if (win.ShowDialog() == true)
                 {
                     string newadd = (win.DataContext as SelectCharViewModel).Originstring;
@@ -361,7 +359,7 @@ namespace QuabeRex.ViewModels
             }
             if (str == "End")
             {
-                SelectCharWindow win = new SelectCharWindow(16-EndChar.Length);
+                SelectCharWindow win = new SelectCharWindow(16-(EndChar?.Length ?? 0));
                 if (win.ShowDialog() == true)
                 {
                     string newadd = (win.DataContext as SelectCharViewModel).Originstring;
