@@ -104,7 +104,17 @@ namespace QuabeRex.ViewModels
                 // below on both the success and the failure path.
                 scanner.Commucation.SuspendHeart = true;//暂时屏蔽发送心跳
                 IsEnableUpdate = false; //升级时设置升级按钮是否可用
-                if (UpGradeWorker())//升级
+                bool upgraded;
+                try
+                {
+                    upgraded = UpGradeWorker();
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine("UpdateViewModel.UpGradeWorker:" + ex.Message);
+                    upgraded = false;
+                }
+                if (upgraded)//升级
                 {
                     SendFileRes?.Invoke(true);
                     UpdateStep = UpdateStep.WaitingRestart;
