@@ -66,7 +66,7 @@ namespace QuabeRex.Views
             var dragSource = e.Data.GetData(typeof(ImageModel)) as ImageModel;
 
             // Skeleton images are never loaded into the comparison views.
-            if (dragSource.IsShowSkeleton) return;   //拖动的是骨架图不处理
+            if (dragSource == null || dragSource.IsShowSkeleton) return;   //拖动的是骨架图不处理
 
             var bmp = dragSource.Image as BitmapSource;
 
@@ -77,11 +77,11 @@ namespace QuabeRex.Views
 
             // Int32Rect.Empty copies the whole image, and the buffer holds Height * Stride bytes.
             bmp?.CopyPixels(System.Windows.Int32Rect.Empty, bmpData.Scan0, bmpData.Height * bmpData.Stride, bmpData.Stride);
-            bitmap.UnlockBits(bmpData);
 
             HImage imogj = new HImage();
             // The interleaved "rgbx" data is converted to gray before it is shown.
             imogj.GenImageInterleaved(bmpData.Scan0, "rgbx", bmp.PixelWidth, bmp.PixelHeight, -1, "byte", 0, 0, 0, 0, -1, 0);
+            bitmap.UnlockBits(bmpData);
 
             (imageview1.DataContext as HalconObjViewModel).SourceImage = imogj.Rgb1ToGray();
         }
@@ -90,14 +90,15 @@ namespace QuabeRex.Views
         {
             var dragSource = e.Data.GetData(typeof(ImageModel)) as ImageModel;
 
+            if (dragSource == null) return;
             var bmp = dragSource.Image as BitmapSource;
             if (dragSource.IsShowSkeleton) return;//拖动的是骨架图不处理
             Bitmap bitmap = new Bitmap(bmp.PixelWidth, bmp.PixelHeight, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             var bmpData = bitmap.LockBits(new System.Drawing.Rectangle(System.Drawing.Point.Empty, bitmap.Size), System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
             bmp?.CopyPixels(System.Windows.Int32Rect.Empty, bmpData.Scan0, bmpData.Height * bmpData.Stride, bmpData.Stride);
-            bitmap.UnlockBits(bmpData);
             HImage imogj = new HImage();
             imogj.GenImageInterleaved(bmpData.Scan0, "rgbx", bmp.PixelWidth, bmp.PixelHeight, -1, "byte", 0, 0, 0, 0, -1, 0);
+            bitmap.UnlockBits(bmpData);
             (imageview2.DataContext as HalconObjViewModel).SourceImage = imogj.Rgb1ToGray();
         }
 
