@@ -52,8 +52,8 @@ namespace Dornerix.MiraLin.Communication
         }
 
         /// <summary>
-        /// Gives the copy its own head and body lists, but tail stays shared with the original
-        /// through MemberwiseClone. Adding to one tail also adds to the other.
+        /// Gives the copy its own head, body and tail lists, so changing the original later
+        /// does not change the copy.
         /// </summary>
         public object Clone()
         {
@@ -62,6 +62,8 @@ namespace Dornerix.MiraLin.Communication
             o.head.AddRange(this.head);
             o.body = new List<byte>();
             o.body.AddRange(this.body);
+            o.tail = new List<byte>();
+            o.tail.AddRange(this.tail);
             o.DataLen = this.DataLen;
             return o;
         }
