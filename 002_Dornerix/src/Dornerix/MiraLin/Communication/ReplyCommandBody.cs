@@ -30,13 +30,12 @@ namespace Dornerix.MiraLin.Communication
                 // every property below.
                 this.body = body;
                 index0 = body.FindIndex(0, x => x == separateChar);
-                // When an earlier search fails, the index is -1 and the next search starts again
-                // at 0. A body with few separators can then store the same position in several
-                // indexes, and the ordering checks in the getters reject those fields.
-                index1 = body.FindIndex(index0 + 1, x => x == separateChar);
-                index2 = body.FindIndex(index1 + 1, x => x == separateChar);
-                index3 = body.FindIndex(index2 + 1, x => x == separateChar);
-                index4 = body.FindIndex(index3 + 1, x => x == separateChar);
+                // When an earlier search fails, the index is -1 and every later index stays -1,
+                // so the ordering checks in the getters reject those fields.
+                index1 = index0 < 0 ? -1 : body.FindIndex(index0 + 1, x => x == separateChar);
+                index2 = index1 < 0 ? -1 : body.FindIndex(index1 + 1, x => x == separateChar);
+                index3 = index2 < 0 ? -1 : body.FindIndex(index2 + 1, x => x == separateChar);
+                index4 = index3 < 0 ? -1 : body.FindIndex(index3 + 1, x => x == separateChar);
                 // On an empty body the start index is -1, FindLastIndex throws, and the empty
                 // catch leaves every index at -1, so every field getter returns null.
                 indexlast0 = body.FindLastIndex(body.Count - 1, x => x == separateChar);
