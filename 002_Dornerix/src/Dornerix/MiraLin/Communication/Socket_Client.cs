@@ -48,7 +48,7 @@ namespace Dornerix.MiraLin.Communication
         }
 
         /// <summary>
-        /// Starts the thread only once. Later calls do nothing while the field still holds it.
+        /// Starts the thread only once. Later calls resume heartbeats on the existing thread.
         /// </summary>
         public void BeginHeart()
         {
@@ -60,6 +60,11 @@ namespace Dornerix.MiraLin.Communication
                 threadListenHeart = new Thread(listenHeart);
                 threadListenHeart.IsBackground = true;
                 threadListenHeart.Start();
+            }
+            else
+            {
+                heartCountFail = 0;
+                startHeart = true;
             }
         }
 
