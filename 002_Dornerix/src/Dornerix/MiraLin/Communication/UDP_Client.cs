@@ -128,8 +128,7 @@ namespace Dornerix.MiraLin.Communication
                     udpClient.Client.Bind(localEndPoint);
                 }
 
-                // Sends go to broadcastPath on serverPort until a time-sync reply
-                // re-targets RemoteIpEndPoint.
+                // Sends go to broadcastPath on serverPort.
                 RemoteIpEndPoint = new IPEndPoint(IPAddress.Parse(broadcastPath), serverPort);
 
                 // The receive loop runs on a background thread so it never keeps the process alive
@@ -297,15 +296,13 @@ namespace Dornerix.MiraLin.Communication
 
                                     var nspByteArray = DataHelper.StructureToByteArray(np);
                                 SingleTemplate<NLogHelper>.Instance.Info("返回数组长度" + nspByteArray.Length.ToString()+";"+np.txTm_s.ToString());
-                                    // Replies go straight back to the requesting device, and this
-                                    // endpoint stays the send target for later calls until the
-                                    // socket is rebuilt.
-                                    RemoteIpEndPoint = endPoint;
-                                    SingleTemplate<NLogHelper>.Instance.Info("准备发给" + RemoteIpEndPoint.ToString());
-                                    // SendData resets the shared wait handle and blocks this
-                                    // receive thread for up to 5000 ms, and no packet is read
-                                    // meanwhile.
-                                    var sendResult = SendData(UDPSendCmd.SNTPXXX, null, nspByteArray);
+                                    // Replies go straight back to the requesting device without
+                                    // changing the send target used by later calls.
+                                    SingleTemplate<NLogHelper>.Instance.Info("准备发给" + endPoint.ToString());
+                                    // The reply is sent directly without waiting, so this receive
+                                    // thread keeps reading packets.
+                                    var sntpData = (byte[])new CommandWordTool("SNTPXXX", nspByteArray);
+                                    var sendResult = udpClient.Send(sntpData, sntpData.Length, endPoint);
                                 }
                                 else
                                 {
@@ -354,12 +351,15 @@ namespace Dornerix.MiraLin.Communication
 
         /// <summary>
         /// Returns true once the datagram is sent, whether or not a reply arrives before overTime;
-        /// an overTime of 0 or less skips the wait.
+        /// an overTime of 0 or less skips the wait. Without a socket nothing is sent and false is
+        /// returned.
         /// </summary>
         public bool SendData(byte[] db = null,int overTime=5000)
         {
             try
             {
+                if (db != null && RemoteIpEndPoint == null)
+                    return false;
                 if (db != null && RemoteIpEndPoint != null)
                 {
                     // The handle is reset before sending so an earlier reply cannot release this
