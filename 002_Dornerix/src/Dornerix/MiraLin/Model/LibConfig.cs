@@ -249,6 +249,7 @@ namespace Dornerix.MiraLin.Model
         {
             StringBuilder commandParamBuilder = new StringBuilder(10000);
             var paramString = ConvertToCommandWordString();
+            commandParamBuilder.Append(paramString);
             commandParamBuilder.Insert(0, "CFSAXXX|");
             return commandParamBuilder.ToString();
         }
