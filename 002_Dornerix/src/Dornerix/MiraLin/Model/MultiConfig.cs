@@ -123,7 +123,10 @@ namespace Dornerix.MiraLin.Model
                         // An unknown array code leaves modifyFlag false, so the value token that
                         // follows is read and then ignored.
                         if (PPPPClassarray == null)
+                        {
+                            codeFirst = !codeFirst;
                             continue;
+                        }
                         // Only array-typed properties are expected here; GetElementType gives the
                         // element class whose fields carry their own three-digit JSON names.
                         PropertyInfo[] ppproperties = PPPPClassarray.PropertyType.GetElementType().GetProperties();
@@ -134,7 +137,10 @@ namespace Dornerix.MiraLin.Model
                             }
                         );
                         if (ppProp == null)
+                        {
+                            codeFirst = !codeFirst;
                             continue;
+                        }
                         PPPPaarray = PPPPClassarray;
                         PPPPClassproperty = ppProp;
                         arrayIndex = pro1Index;
@@ -250,6 +256,8 @@ namespace Dornerix.MiraLin.Model
 
                     for (int j = 0; j < parClassArray1.Count(); ++j)
                     {
+                        if (parClassArray1.ToArray()[j] == null)
+                            continue;
                         PropertyInfo[] properties2 = parClassArray1.ToArray()[j].GetType().GetProperties();
 
                         if (properties2 == null)
@@ -428,7 +436,7 @@ namespace Dornerix.MiraLin.Model
                                 continue;
 
                             var para2Value = properties2[k].GetValue(parClassArray1.ToArray()[j]);
-                            var para2Value2 = properties2[k].GetValue(parClassArray2.ToArray()[j]);
+                            var para2Value2 = j < parClassArray2.Count() ? properties2[k].GetValue(parClassArray2.ToArray()[j]) : null;
 
                             // Equals compares boxed values, so a byte 1 equals a byte 1; a field
                             // that is null on either side is never reported as changed.
