@@ -64,13 +64,15 @@ namespace UpdataDevice.Communication
 
         public object Clone()
         {
-            // Head and body are copied into new lists, so editing the clone's head or body does
-            // not reach this object.
+            // Head, body and tail are copied into new lists, so editing the clone does not reach
+            // this object.
             ComStruct P = (ComStruct)this.MemberwiseClone();
             P.head = new List<byte>();
             P.head.AddRange(this.head);
             P.body = new List<byte>();
             P.body.AddRange(this.body);
+            P.tail = new List<byte>();
+            P.tail.AddRange(this.tail);
             P.DataLen = this.DataLen;
             return P;
         }
