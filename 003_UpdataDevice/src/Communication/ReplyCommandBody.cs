@@ -33,9 +33,9 @@ namespace UpdataDevice.Communication
                 this.body = body;
                 index0 = body.FindIndex(0, x => x == separateChar);
                 index1 = body.FindIndex(index0 + 1, x => x == separateChar);
-                index2 = body.FindIndex(index1 + 1, x => x == separateChar);
-                index3 = body.FindIndex(index2 + 1, x => x == separateChar);
-                index4 = body.FindIndex(index3 + 1, x => x == separateChar);
+                index2 = index1 < 0 ? -1 : body.FindIndex(index1 + 1, x => x == separateChar);
+                index3 = index2 < 0 ? -1 : body.FindIndex(index2 + 1, x => x == separateChar);
+                index4 = index3 < 0 ? -1 : body.FindIndex(index3 + 1, x => x == separateChar);
 
                 indexlast0 = body.FindLastIndex(body.Count - 1, x => x == separateChar);
                 indexlast1 = body.FindLastIndex(indexlast0 - 1, x => x == separateChar);
