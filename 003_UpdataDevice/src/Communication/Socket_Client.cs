@@ -27,6 +27,9 @@ namespace UpdataDevice.Communication
 
         private bool startHeart = false;
 
+        private readonly object connectLock = new object();
+        private bool startReadersOnConnect = false;
+
         int heartCountFail = 0;
         int tcount = 0;
         long successSendCMDTime;
@@ -66,8 +69,8 @@ namespace UpdataDevice.Communication
         /// </summary>
         public void BeginHeart()
         {
-            // Only the first call creates the thread. After that, later calls change neither the
-            // thread nor startHeart.
+            // Only the first call creates the thread. Later calls resume heartbeats on the same
+            // thread.
             if (threadListenHeart == null)
             {
                 enableHeartThread = true;
@@ -76,6 +79,11 @@ namespace UpdataDevice.Communication
                 threadListenHeart = new Thread(listenHeart);
                 threadListenHeart.IsBackground = true;
                 threadListenHeart.Start();
+            }
+            else
+            {
+                heartCountFail = 0;
+                startHeart = true;
             }
         }
 
@@ -125,8 +133,8 @@ namespace UpdataDevice.Communication
                             WriteLog("*****************心跳失败***************" + heartCountFail);
                             PushHeartIp?.Invoke(remoteIp);
                             heartCountFail = 0;
-                            // From here the thread only sleeps in 500 ms steps. Nothing shown sets
-                            // startHeart back to true once the thread exists.
+                            // From here the thread only sleeps in 500 ms steps until BeginHeart
+                            // sets startHeart back to true.
                             startHeart = false;
                         }
                         else
@@ -153,8 +161,8 @@ namespace UpdataDevice.Communication
 
 
         /// <summary>
-        /// Builds a new TcpClient on each call. The reader and parser threads start only if the
-        /// connection is up when Reconnect returns.
+        /// Builds a new TcpClient on each call. The reader and parser threads start here if the
+        /// connection is up when Reconnect returns, otherwise when the late connect completes.
         /// </summary>
         public override void InitConnect(bool flag = false)
         {
@@ -164,24 +172,29 @@ namespace UpdataDevice.Communication
                 tcpClient = new TcpClient();
                 tcpClient.ReceiveBufferSize = 1024 * 20;
                 tcpClient.SendBufferSize = 1024 * 20;
+                startReadersOnConnect = false;
                 Reconnect();//连接 Server
-                if (tcpClient.Connected)
+                lock (connectLock)
                 {
-                    IsConnect = true;
-                    // A write stalled for 5 s throws, and SendData turns that into false with
-                    // IsConnect cleared.
-                    networkStream.WriteTimeout = 5000;
-                    readData = new Thread(() => ReciveData()) { IsBackground = true };
-                    readData.Start();
+                    if (tcpClient.Connected)
+                    {
+                        IsConnect = true;
+                        // A write stalled for 5 s throws, and SendData turns that into false with
+                        // IsConnect cleared.
+                        networkStream.WriteTimeout = 5000;
+                        readData = new Thread(() => ReciveData()) { IsBackground = true };
+                        readData.Start();
 
-                    analysisData = new Thread(ParseData);
-                    analysisData.IsBackground = true;
-                    analysisData.Start();
-                }
-                else
-                {
-                    WriteLog("TCP连接时:TcpClient.Connected=false");
-                    IsConnect = false;
+                        analysisData = new Thread(ParseData);
+                        analysisData.IsBackground = true;
+                        analysisData.Start();
+                    }
+                    else
+                    {
+                        WriteLog("TCP连接时:TcpClient.Connected=false");
+                        IsConnect = false;
+                        startReadersOnConnect = true;
+                    }
                 }
             }
             catch (Exception ex)
@@ -281,14 +294,27 @@ namespace UpdataDevice.Communication
         public override void Reconnect()
         {
             // Connect runs on its own thread so this method can stop waiting. A connect that
-            // finishes later still sets networkStream and IsConnect.
+            // finishes later still sets networkStream and IsConnect, and starts the reader and
+            // parser threads if InitConnect found the link down.
             Thread connectThread = new Thread(() =>
             {
                 try
                 {
                     tcpClient.Connect(remoteIp, port);
-                    networkStream = tcpClient.GetStream();
-                    IsConnect = true;
+                    lock (connectLock)
+                    {
+                        networkStream = tcpClient.GetStream();
+                        IsConnect = true;
+                        if (startReadersOnConnect)
+                        {
+                            startReadersOnConnect = false;
+                            networkStream.WriteTimeout = 5000;
+                            readData = new Thread(() => ReciveData()) { IsBackground = true };
+                            readData.Start();
+                            analysisData = new Thread(ParseData) { IsBackground = true };
+                            analysisData.Start();
+                        }
+                    }
                     WriteLog("网络连接成功");
                 }
                 catch (Exception ex)
