@@ -113,6 +113,10 @@ namespace UpdataDevice.Communication
             }
             catch (Exception ex)
             {
+                Console.WriteLine(ex.Message);
+                udpClient?.Close();
+                udpClient = null;
+                RemoteIpEndPoint = null;
             }
         }
 
@@ -282,6 +286,8 @@ namespace UpdataDevice.Communication
         {
             try
             {
+                if (db != null && (this.RemoteIpEndPoint == null || udpClient == null))
+                    return false;
                 if (db != null && this.RemoteIpEndPoint != null)
                 {
                     // The event is reset before sending so a reply left over from an earlier send
