@@ -168,9 +168,9 @@ namespace UpdataDevice.UpdataGrade
 
             catch (System.Exception er)
             {
-                // An exception leaves ret at its last value, which is TimeOut if no chunk
-                // completed.
+                // An exception fails the transfer, even after earlier chunks were acknowledged.
                 Console.WriteLine("NewUpGrade.SendFileContent:" + er.Message);
+                ret = (int)TransCode.TimeOut;
             }
             finally
             {

@@ -146,6 +146,7 @@ namespace UpdataDevice.UpdataGrade
             catch (System.Exception er)
             {
                 Console.WriteLine("NewUpGrade.SendFileContent:" + er.Message);
+                ret = (int)TransCode.TimeOut;
             }
             finally
             {
