@@ -104,7 +104,7 @@ namespace Dornerix.Tests
         }
 
         /// <summary>
-        /// Save to PC and load to device (MainViewModel.4): plain XML (IsPlaintext 1) and the
+        /// Save to PC and load to device (MainViewModel.ParameterAndToolCommands.cs): plain XML (IsPlaintext 1) and the
         /// encoded JSON; the loaded file's values reach the device.
         /// </summary>
         [Theory]
