@@ -264,8 +264,6 @@ namespace QuabeRex.UserControls
                 // 0.5, b = (640 - 960)/2 = -160, c = -161, giving the part (0, -161, 479, 801).
                 if (Height * 1.0 / Width >= HtHeight / HtWidth)
                 {
-                    double a = Height;
-                    double FitHeight = (HtWidth / HtHeight) * Height;
                     double b = (Width * 1.0 - (HtWidth / HtHeight) * Height) / 2;
                     // Flooring and subtracting one makes the pad at least one pixel wider than the
                     // exact fit on each side.
@@ -274,8 +272,6 @@ namespace QuabeRex.UserControls
                 }
                 else
                 {
-                    double d = HtHeight / HtWidth * Width;
-                    double a = Width;
                     double b = (Height * 1.0 - HtHeight / HtWidth * Width) / 2;
                     double c = Math.Floor(b) - 1;
                     view.hSmartWindowControlWPF1.HalconWindow.SetPart(c, 0, Height - c - 1, Width - 1);
@@ -302,8 +298,6 @@ namespace QuabeRex.UserControls
             {
                 if (Height * 1.0 / Width >= HtHeight / HtWidth)
                 {
-                    double a = Height;
-                    double FitHeight = (HtWidth / HtHeight) * Height;
                     double b = (Width * 1.0 - (HtWidth / HtHeight) * Height) / 2;
                     double c = Math.Floor(b) - 1;
                     view.hSmartWindowControlWPF1.HalconWindow.SetPart(0, c, Height - 1, Width - c - 1);
@@ -311,8 +305,6 @@ namespace QuabeRex.UserControls
                 }
                 else
                 {
-                    double d = HtHeight / HtWidth * Width;
-                    double a = Width;
                     double b = (Height * 1.0 - HtHeight / HtWidth * Width) / 2;
                     double c = Math.Floor(b) - 1;
                     view.hSmartWindowControlWPF1.HalconWindow.SetPart(c, 0, Height - c - 1, Width - 1);

@@ -130,7 +130,6 @@ namespace QuabeRex.UserControls
             //实际像素            
             Line line;
             TextBlock tb;
-            string tag = "pixel";
             // Integer division: 1920 labels as 0, 480, 960, 1440, 1920. A width of 1922 still ends
             // at 1920.
             double valueEach = (width / 4);//要测出多少像素           

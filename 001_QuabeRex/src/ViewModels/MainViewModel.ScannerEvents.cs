@@ -143,7 +143,6 @@ namespace QuabeRex.ViewModels
                     NetworkAdapterInfo item = (obj as NetworkAdapterInfo);
                     if (item == null) continue;
                     NLogHelper.Instance.Trace("遍历网卡此网卡IP" + item.IPV4);
-                    bool isFinded = false;
                     for (int i = 0; i < devs.Count; i++)
                     {
                         NLogHelper.Instance.Trace("尝试添加设备" + devs[i].DeviceIP);
@@ -155,9 +154,8 @@ namespace QuabeRex.ViewModels
                         if (item.IPV4 == devs[i].Device.Loaclip)
                         {
                             NLogHelper.Instance.Trace("找到设备对应的网卡，网卡IP " + devs[i].Device.Loaclip);
-                            isFinded = true;
                             DependencyObject container = view.netTreeView.ItemContainerGenerator.ContainerFromItem(obj);
-                            IEnumerable source = ((TreeViewItem)(object)container).ItemsSource;
+                            IEnumerable source = ((TreeViewItem)container).ItemsSource;
                             // If this adapter node has no child list yet, this device is added to
                             // DevicesList and the adapter's group is rebuilt.
                             if (source == null || (!(source is List<object>)) || (source as List<object>).Count == 0)
@@ -165,7 +163,7 @@ namespace QuabeRex.ViewModels
                                 if (DevicesList == null) DevicesList = new List<DeviceInfoModel>();
                                 AddDeviceToList(devs[i], DevicesList);
                                 UpdateDevGroup(item);
-                                ((TreeViewItem)(object)container).ExpandSubtree();
+                                ((TreeViewItem)container).ExpandSubtree();
                                 NLogHelper.Instance.Trace("添加" + devs[i].DeviceIP + "到网卡IP " + devs[i].Device.Loaclip);
                             }
                             else

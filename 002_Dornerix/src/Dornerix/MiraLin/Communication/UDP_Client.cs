@@ -366,7 +366,6 @@ namespace Dornerix.MiraLin.Communication
                     // wait.
                     autoResetEventAac.Reset();
                     //开始发送
-                    String a = Encoding.ASCII.GetString(db);
                     udpClient.Send(db, db.Length, RemoteIpEndPoint);
                     if(overTime>0)
                     autoResetEventAac.WaitOne(overTime);
