@@ -179,15 +179,7 @@ namespace UpdataDevice.Communication
                     if (tcpClient.Connected)
                     {
                         IsConnect = true;
-                        // A write stalled for 5 s throws, and SendData turns that into false with
-                        // IsConnect cleared.
-                        networkStream.WriteTimeout = 5000;
-                        readData = new Thread(() => ReciveData()) { IsBackground = true };
-                        readData.Start();
-
-                        analysisData = new Thread(ParseData);
-                        analysisData.IsBackground = true;
-                        analysisData.Start();
+                        StartReaders();
                     }
                     else
                     {
@@ -203,6 +195,22 @@ namespace UpdataDevice.Communication
             }
         }
 
+
+        /// <summary>
+        /// Starts the reader and parser threads on the connected stream.
+        /// </summary>
+        private void StartReaders()
+        {
+            // A write stalled for 5 s throws, and SendData turns that into false with
+            // IsConnect cleared.
+            networkStream.WriteTimeout = 5000;
+            readData = new Thread(() => ReciveData()) { IsBackground = true };
+            readData.Start();
+
+            analysisData = new Thread(ParseData);
+            analysisData.IsBackground = true;
+            analysisData.Start();
+        }
 
         /// <summary>
         /// Both branches write the same bytes. During an upgrade, packets are logged by count and
@@ -308,11 +316,7 @@ namespace UpdataDevice.Communication
                         if (startReadersOnConnect)
                         {
                             startReadersOnConnect = false;
-                            networkStream.WriteTimeout = 5000;
-                            readData = new Thread(() => ReciveData()) { IsBackground = true };
-                            readData.Start();
-                            analysisData = new Thread(ParseData) { IsBackground = true };
-                            analysisData.Start();
+                            StartReaders();
                         }
                     }
                     WriteLog("网络连接成功");
