@@ -36,5 +36,20 @@ namespace Dornerix.Tests
 
             Assert.False(new Receiver().Check(frame.ToList()));
         }
+
+        /// <summary>A start byte right after an end byte is taken unchecked; a bad length there drops only that head.</summary>
+        [Theory]
+        [InlineData("ABCDEFGH")]
+        [InlineData("99999999")]
+        public void GoodFrameAfterABadLengthIsStillParsed(string length)
+        {
+            var temp = Encoding.ASCII.GetBytes("\x03\x02|" + length + "|\x03").ToList();
+            var receiver = new Receiver();
+            Assert.False(receiver.Check(temp));
+
+            temp.AddRange((byte[])new CommandWordTool("CFSDXXX", "518", "3"));
+            Assert.True(receiver.Check(temp));
+            Assert.Equal("CFSDXXX", new ReplyCommandBody(receiver.Body).First0String);
+        }
     }
 }

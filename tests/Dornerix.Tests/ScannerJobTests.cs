@@ -88,6 +88,8 @@ namespace Dornerix.Tests
             Assert.False(scanner.IsConnect);
             Until(() => standIn.Device.Commands.Contains("BSQRVIW"));
             Assert.Equal("EXCONNX", standIn.Device.Commands[0]);
+            // The link's reader and parser threads end with it.
+            Assert.True(scanner.Commucation.readData.Join(5000) && scanner.Commucation.analysisData.Join(5000));
         }
 
         [Fact]

@@ -47,10 +47,12 @@ namespace Dornerix.Tests
         [Fact]
         public void NewProtocolUpgradeDeliversTheWholeFile()
         {
-            var (ok, statuses) = Upgrade(new NewUpGrade(new DeviceInfo("127.0.0.1", CommucationType.New), UpGradeType.Firmware));
+            var upgrade = new NewUpGrade(new DeviceInfo("127.0.0.1", CommucationType.New), UpGradeType.Firmware);
+            var (ok, statuses) = Upgrade(upgrade);
 
             Assert.True(ok);
             Assert.Equal(new[] { UpdataStatus.升级中, UpdataStatus.升级完成 }, statuses);
+            Assert.True(upgrade.comm.readData.Join(5000) && upgrade.comm.analysisData.Join(5000));
             Assert.True(scanner.Device.UpgradeFinished);
             Assert.Equal(5, scanner.Device.ReceivedChunks);
             Assert.Equal(content, scanner.Device.ReceivedFile);

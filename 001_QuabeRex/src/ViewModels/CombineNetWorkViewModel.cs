@@ -178,13 +178,13 @@ namespace QuabeRex.ViewModels
                         // The master's read count includes the master itself, so a group allows
                         // ReadNum - 1 slaves. With ReadNum 4, three slaves fit and a fourth new
                         // one is refused.
-                        if (this.isUse && this.isSlave && b1 && master.CombMode == CombineNetWorkMode.多摄像头 && targetDev == null && slaves.Count >= (master.ReadNum - 1))
+                        if (this.isUse && this.isSlave && b1 && master?.CombMode == CombineNetWorkMode.多摄像头 && targetDev == null && slaves.Count >= (master.ReadNum - 1))
                         {
                             Message = string.Format("组网{0} 最大设备数目为{1},当前设备已满", GroupName, master.ReadNum);
                             return false;
                         }
 
-                        if (this.isUse && this.isSlave && b1 && master.CombMode == CombineNetWorkMode.多摄像头 && targetDev == null && StationID < 1)
+                        if (this.isUse && this.isSlave && b1 && master?.CombMode == CombineNetWorkMode.多摄像头 && targetDev == null && StationID < 1)
                         {
                             Message = "从站StationID最小值为1";
                             return false;
@@ -192,7 +192,7 @@ namespace QuabeRex.ViewModels
 
 
 
-                        if (this.isUse && this.isSlave && b1 && master.CombMode == CombineNetWorkMode.多站通信 && targetDev == null && StationID < 1)
+                        if (this.isUse && this.isSlave && b1 && master?.CombMode == CombineNetWorkMode.多站通信 && targetDev == null && StationID < 1)
                         {
                             Message = "从站StationID最小值为1";
                             return false;
@@ -297,13 +297,13 @@ namespace QuabeRex.ViewModels
                         }
 
 
-                        if (this.isUse && this.isSlave && b1 && master.CombMode == CombineNetWorkMode.多摄像头 && targetDev == null && slaves.Count >= (master.ReadNum - 1))
+                        if (this.isUse && this.isSlave && b1 && master?.CombMode == CombineNetWorkMode.多摄像头 && targetDev == null && slaves.Count >= (master.ReadNum - 1))
                         {
                             Message = string.Format("The maximum number of devices in Master/Slave{0} is {1}, and the current device is full.", GroupName, master.ReadNum);
                             return false;
                         }
 
-                        if (this.isUse && this.isSlave && b1 && master.CombMode == CombineNetWorkMode.多摄像头 && targetDev == null && StationID < 1)
+                        if (this.isUse && this.isSlave && b1 && master?.CombMode == CombineNetWorkMode.多摄像头 && targetDev == null && StationID < 1)
                         {
                             Message = "The minimum value of the slave station ID is 1";
                             return false;
@@ -311,7 +311,7 @@ namespace QuabeRex.ViewModels
 
 
 
-                        if (this.isUse && this.isSlave && b1 && master.CombMode == CombineNetWorkMode.多站通信 && targetDev == null && StationID < 1)
+                        if (this.isUse && this.isSlave && b1 && master?.CombMode == CombineNetWorkMode.多站通信 && targetDev == null && StationID < 1)
                         {
                             Message = "The minimum value of the slave station ID is 1";
                             return false;

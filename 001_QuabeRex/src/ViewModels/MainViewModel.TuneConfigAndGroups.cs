@@ -40,6 +40,9 @@ namespace QuabeRex.ViewModels
                 }
             }
 
+            // Both focus and tune wait on keyLearning, so a signal left by an earlier run is
+            // cleared before the device is started, and a quick end signal is kept.
+            scanner.keyLearning.Reset();
             // A non-zero result is a failure. Nothing has changed yet, so returning leaves the UI
             // as it was.
             if (scanner.StartAutoFocus() != 0)
@@ -56,9 +59,6 @@ namespace QuabeRex.ViewModels
             Stopwatch watch = new Stopwatch();
             new Thread(() =>
             {
-                // Both focus and tune wait on keyLearning, so a signal left by an earlier run is
-                // cleared before waiting.
-                scanner.keyLearning.Reset();
                 watch.Restart();
                 // 100000 ms is 100 s. There are three outcomes: signaled with the success flag,
                 // signaled without it (failure), or not signaled (timeout).
@@ -142,6 +142,7 @@ namespace QuabeRex.ViewModels
             // A delay of 0 is passed only when both LightMode and ImagePreprocessMode are
             // non-zero. If either is zero, 2000 is passed.
             int delay = (AutoAdaptParams.LightMode != 0 && AutoAdaptParams.ImagePreprocessMode != 0) ? 0 : 2000;
+            scanner.keyLearning.Reset();
             if (scanner.StartAutoTune(delay) != 0)
             {
                 MessageBox.Show(view, StaticResource.GetAppResourceByKey("msg27"), StaticResource.GetAppResourceByKey("title_Warning"), MessageBoxButton.OK, MessageBoxImage.Error);
@@ -158,7 +159,6 @@ namespace QuabeRex.ViewModels
             Stopwatch watch = new Stopwatch();
             new Thread(() =>
             {
-                scanner.keyLearning.Reset();
                 watch.Restart();
                 // 600000000 ms is about 6.9 days, so in practice this wait ends only on the device
                 // signal.

@@ -250,11 +250,9 @@ namespace UpdataDevice.Communication
                                             }
                                             else if (glo.First0String == "ER")
                                             {
-                                                // A non-integer First2String makes int.Parse throw
-                                                // into the outer catch. The event is then not set,
-                                                // and this frame is neither dispatched nor followed
-                                                // by comStruct.Reset().
-                                                updateerr = int.Parse(glo.First2String);
+                                                // A non-integer First2String counts as error 9999,
+                                                // as SerErrorCode does.
+                                                updateerr = int.TryParse(glo.First2String, out int code) ? code : 9999;
                                                 autoResetEventAac.Set();
                                             }
                                             else if (glo.First0String == "AS")
@@ -327,16 +325,18 @@ namespace UpdataDevice.Communication
                                     comStruct.Reset();
                                 }
                             }
-
-                            temp = temp.Concat(results).ToList();
-                            while (temp.Count > 0 && this.checkData(temp))
+                            else
                             {
-                                //验证一帧数据
-                                object obj = comStruct.Clone();//让底层的数据复制一份，以免错误
-                                                               //这个方法可能不能循环使用 ，务必异步处理
-                                ThreadPool.QueueUserWorkItem(InteractUI, obj);
-                                Thread.Sleep(10);
-                                comStruct.Reset();
+                                temp = temp.Concat(results).ToList();
+                                while (temp.Count > 0 && this.checkData(temp))
+                                {
+                                    //验证一帧数据
+                                    object obj = comStruct.Clone();//让底层的数据复制一份，以免错误
+                                                                   //这个方法可能不能循环使用 ，务必异步处理
+                                    ThreadPool.QueueUserWorkItem(InteractUI, obj);
+                                    Thread.Sleep(10);
+                                    comStruct.Reset();
+                                }
                             }
                         }
                         catch (Exception ex)
@@ -1001,6 +1001,7 @@ namespace UpdataDevice.Communication
                     if (comStruct.DataLen > MaxDataLength)
                     {
                         comStruct.Reset();
+                        checkStep = CheckStep.None;
                         return false;
                     }
                     comStruct.isHeadFull = true;
@@ -1180,12 +1181,15 @@ namespace UpdataDevice.Communication
                     }
                     if (!uint.TryParse(Encoding.ASCII.GetString(comStruct.head.Skip(2).Take(8).ToArray()), out uint result))
                     {
+                        comStruct.Reset();
+                        checkStep = CheckStep.None;
                         return false;
                     }
                     comStruct.DataLen = (int)result;
                     if (comStruct.DataLen > MaxDataLength)
                     {
                         comStruct.Reset();
+                        checkStep = CheckStep.None;
                         return false;
                     }
                     comStruct.isHeadFull = true;

@@ -69,9 +69,9 @@ namespace UpdataDevice.Communication
         /// </summary>
         public void BeginHeart()
         {
-            // Only the first call creates the thread. Later calls resume heartbeats on the same
-            // thread.
-            if (threadListenHeart == null)
+            // A call with no heartbeat thread running creates one. Later calls resume heartbeats
+            // on the same thread.
+            if (threadListenHeart == null || !threadListenHeart.IsAlive)
             {
                 enableHeartThread = true;
                 startHeart = true;
@@ -204,6 +204,7 @@ namespace UpdataDevice.Communication
             // A write stalled for 5 s throws, and SendData turns that into false with
             // IsConnect cleared.
             networkStream.WriteTimeout = 5000;
+            enableThread = true;
             readData = new Thread(() => ReciveData()) { IsBackground = true };
             readData.Start();
 
@@ -348,9 +349,11 @@ namespace UpdataDevice.Communication
         {
             tcpClient?.Close();
             networkStream?.Close(10);
-            // Pauses heartbeat sending. The heartbeat thread itself keeps running.
+            // Pauses heartbeat sending, and ends the reader, parser and heartbeat threads.
+            // StartReaders and BeginHeart start them again.
             startHeart = false;
             IsConnect = false;
+            enableThread = false;
             return true;
         }
 

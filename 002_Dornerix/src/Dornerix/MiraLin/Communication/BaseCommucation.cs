@@ -1099,6 +1099,8 @@ namespace Dornerix.MiraLin.Communication
                     bool parseSuccess = uint.TryParse(Encoding.ASCII.GetString(this.comStruct.head.Skip(2).Take(8).ToArray()), out uint length);
                     if (!parseSuccess)
                     {
+                        this.comStruct.Reset();
+                        this.checkStep = CheckStep.None;
                         return false;
                     }
                     else
@@ -1108,8 +1110,10 @@ namespace Dornerix.MiraLin.Communication
                     //数据长度不得大于最大数据长度
                     if (this.comStruct.DataLen > MaxDataLength)
                     {
-                        // A length above MaxDataLength discards the collected head.
+                        // A length above MaxDataLength discards the collected head, and the next
+                        // call searches for a new start byte.
                         this.comStruct.Reset();
+                        this.checkStep = CheckStep.None;
                         return false;
                     }
                     //跳过头部，即去掉头部（表示头部已经解析了）

@@ -32,8 +32,7 @@ namespace Dornerix.MiraLin.Communication
         Thread threadListenHeart = null;
         /// <summary>
         /// The loop also needs enableThread from the base class. Clearing either one ends the
-        /// heartbeat thread for good, and since threadListenHeart is never reset to null,
-        /// BeginHeart cannot start a new one.
+        /// heartbeat thread; BeginHeart starts a new one once it has ended.
         /// </summary>
         bool enableHeartThread = true;
         bool startHeart = false;
@@ -48,11 +47,12 @@ namespace Dornerix.MiraLin.Communication
         }
 
         /// <summary>
-        /// Starts the thread only once. Later calls resume heartbeats on the existing thread.
+        /// Starts the thread when none is running. Later calls resume heartbeats on the existing
+        /// thread.
         /// </summary>
         public void BeginHeart()
         {
-            if (this.threadListenHeart == null)
+            if (this.threadListenHeart == null || !this.threadListenHeart.IsAlive)
             {
                 this.enableHeartThread = true;
                 startHeart = true;
@@ -164,6 +164,7 @@ namespace Dornerix.MiraLin.Communication
                     // Without this limit a stalled peer could block SendData, and the heartbeat
                     // with it, indefinitely.
                     this.networkStream.WriteTimeout = 5000;
+                    enableThread = true;
                     readData = new Thread(() => { ReciveData(); })
                     {
                         IsBackground = true
@@ -294,12 +295,13 @@ namespace Dornerix.MiraLin.Communication
 
         public override bool DisConnect()
         {
-            // Stops the heartbeat by clearing startHeart. The thread keeps running and idles in
-            // 500 ms sleeps.
+            // Stops the heartbeat by clearing startHeart, and ends the reader, parser and heartbeat
+            // threads. InitConnect and BeginHeart start them again.
             tcpClient?.Close();
             this.networkStream?.Close(10);
             startHeart = false;
             IsConnect = false;
+            enableThread = false;
             return true;
         }
     }

@@ -15,10 +15,10 @@ namespace Dornerix.ScanerSDK.Util
         public static Image BytesToImage(byte[] buffer)
         {
             // A null buffer throws; a buffer that is not a supported image makes FromStream throw,
-            // with image data validation on.
+            // with image data validation on. The stream is left open: the image reads from it for
+            // as long as it lives.
             MemoryStream ms = new MemoryStream(buffer);
             Image image = System.Drawing.Image.FromStream(ms,true);
-            ms.Close();
 
             return image;
         }
