@@ -5,33 +5,34 @@ using Xunit;
 namespace Dornerix.Tests
 {
     /// <summary>
-    /// The old protocol's framing in 003: what CommTool.Package builds, the receiving side takes apart.
+    /// The framing in 003: what CommTool.Package and CommandWordTool build, the receiving side takes apart.
     /// </summary>
     public class UpgradeFrameTests
     {
-        private class OldReceiver : BaseCommucation
+        private class NewReceiver : BaseCommucation
         {
-            public OldReceiver() { CommucationType = CommucationType.Old; }
             public bool Check(List<byte> bytes) => checkData(bytes);
             public List<byte> Body => comStruct.body;
         }
 
+        private class OldReceiver : NewReceiver
+        {
+            public OldReceiver() { CommucationType = CommucationType.Old; }
+        }
+
+        /// <summary>The old protocol's acknowledgement of an upgrade start.</summary>
+        private static byte[] Ack() => CommTool.Package(new byte[] { 0x00, 29 }, TransType.Reply, new byte[] { 0x01 });
+
         [Fact]
         public void OldFrameIsParsedBackAndADamagedTailIsRefused()
         {
-            byte[] ack = CommTool.Package(new byte[] { 0x00, 29 }, TransType.Reply, new byte[] { 0x01 });
+            byte[] ack = Ack();
             var receiver = new OldReceiver();
             Assert.True(receiver.Check(ack.ToList()));
             Assert.Equal(new byte[] { 0x01 }, receiver.Body);
 
             ack[ack.Length - 1] = 0x00;
             Assert.False(new OldReceiver().Check(ack.ToList()));
-        }
-
-        private class NewReceiver : BaseCommucation
-        {
-            public bool Check(List<byte> bytes) => checkData(bytes);
-            public List<byte> Body => comStruct.body;
         }
 
         /// <summary>A start byte right after an end byte is taken unchecked; a bad length there drops only that head.</summary>
@@ -51,7 +52,7 @@ namespace Dornerix.Tests
             var old = new List<byte> { 0xAA, 0x55, 0x00, 29, 0x01, 0xFF, 0xFF, 0xFF, 0x7F, 0xAA };
             var oldReceiver = new OldReceiver();
             Assert.False(oldReceiver.Check(old));
-            old.AddRange(CommTool.Package(new byte[] { 0x00, 29 }, TransType.Reply, new byte[] { 0x01 }));
+            old.AddRange(Ack());
             Assert.True(oldReceiver.Check(old));
             Assert.Equal(new byte[] { 0x01 }, oldReceiver.Body);
         }
@@ -67,7 +68,7 @@ namespace Dornerix.Tests
         public void WarmUpAcknowledgementIsHandledOnce()
         {
             var receiver = new WarmUpReceiver { FireWarmGradeFlag = true };
-            receiver.receiveQueue.Enqueue(CommTool.Package(new byte[] { 0x00, 29 }, TransType.Reply, new byte[] { 0x01 }));
+            receiver.receiveQueue.Enqueue(Ack());
             Task.Run(receiver.ParseData);
 
             Assert.True(receiver.autoResetEventAac.WaitOne(5000));
